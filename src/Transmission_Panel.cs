@@ -1,0 +1,163 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Transmission upgrades for the selected car, bought in order FWD, RWD, AWD and stored per car in
+/// PlayerPrefs.
+/// </summary>
+public class Transmission_Panel : MonoBehaviour {
+
+	[Header("References")]
+	public GameObject[] lockImage;
+	public GameObject[] tickImage;
+	public Text[] costText;
+
+	[Header("Car")]
+	public CarCustomization CC_Script;
+	public bool isOpen;
+	private int carNo;
+	private RCC_CarControllerV3 rcc_Script;
+	private int unlockValue;
+
+	/// <summary>
+	/// Sets isOpen so the customization panel's ClosePanel knows to close this one.
+	/// </summary>
+	public void OnEnableTransmission ()
+	{
+		isOpen = true;
+		carNo = UI_Manager.instance.choose_Car_Panel.currentCar;
+		CC_Script = UI_Manager.instance.carCustomizationScript;
+		rcc_Script = UI_Manager.instance.choose_Car_Panel.car[carNo].GetComponent<RCC_CarControllerV3>();
+
+		int p;
+
+		// Walks owned tiers in order and stops at the first unowned one, so p ends on the next
+		// tier to buy, or on Length when all are owned.
+		for (p = 0; p < lockImage.Length; p++)
+		{
+			if (PlayerPrefs.GetInt ("Car_" + carNo + "_Transmission_" + p + "_Locked") == 1)
+			{
+				lockImage[p].SetActive(false);
+				tickImage[p].SetActive(true);
+				costText[p].text = "Upgraded";
+			}
+			else
+			{
+				lockImage [p].SetActive (false);
+				tickImage[p].SetActive (false);
+				costText [p].gameObject.SetActive (true);
+				break;
+			}
+		}
+
+		// The cost label is shown only when some tier is still unowned.
+		if (p < lockImage.Length)
+			costText [p ].text = "Upgrade " + CC_Script.transmissionCost[p].ToString () ;
+
+		for(int j = 0;j < tickImage.Length;j++)
+		{
+			tickImage[j].SetActive(false);
+		}
+
+		// Only the tick of the last chosen wheel type stays visible; a car with no saved choice
+		// reads 0.
+		tickImage[PlayerPrefs.GetInt("Car_" + carNo + "_WheelType_")].SetActive(true);
+	}
+
+	/// <summary>
+	/// Index n is 0 for FWD, 1 for RWD and anything higher for AWD.
+	/// </summary>
+	public void UpgradeButton (int n)
+	{
+		// A tier can be bought only once the tier before it is owned; tier 0 has no prerequisite.
+		if (n != 0)
+			unlockValue = PlayerPrefs.GetInt ("Car_" + carNo + "_Transmission_" + (n - 1) + "_Locked");
+		else
+			unlockValue = 1;
+				
+		if (PlayerPrefs.GetInt ("Car_" + carNo + "_Transmission_" + n + "_Locked") == 0 && unlockValue == 1)
+		{
+			ClickSound ();
+			// On short cash the price difference is shown instead, e.g. cost 500 with 200 cash
+			// shows 300.
+			if (PlayerPrefs.GetInt ("Taxi_Simulator_Total_Cash") >= CC_Script.transmissionCost [n])
+			{
+				PlayerPrefs.SetInt ("Car_" + carNo + "_Transmission_" + n + "_Locked", 1);
+				lockImage [n].SetActive (false);
+				tickImage [n].SetActive (true);
+				costText [n].text = "Upgraded";
+				PlayerPrefs.SetInt ("Taxi_Simulator_Total_Cash", PlayerPrefs.GetInt ("Taxi_Simulator_Total_Cash") - CC_Script.transmissionCost [n]);
+				UI_Manager.instance.choose_Car_Panel.UpdateCash ();
+
+				if (n == 0)
+				{
+					rcc_Script._wheelTypeChoise = RCC_CarControllerV3.WheelType.FWD;
+					// Shows the price of the next tier now that it can be bought.
+					costText [n + 1].text = "Upgrade " + CC_Script.transmissionCost [n + 1].ToString ();
+				}
+				else if (n == 1)
+				{
+					rcc_Script._wheelTypeChoise = RCC_CarControllerV3.WheelType.RWD;
+					costText [n + 1].text = "Upgrade " + CC_Script.transmissionCost [n + 1].ToString ();
+				}
+				else
+				{
+					rcc_Script._wheelTypeChoise = RCC_CarControllerV3.WheelType.AWD;
+				}
+
+				PlayerPrefs.SetInt ("Car_" + carNo + "_WheelType_", n);
+
+				if (n < lockImage.Length - 1)
+				{
+					lockImage [n + 1].gameObject.SetActive (false);
+					costText [n + 1].gameObject.SetActive (true);
+				}
+			}
+			else
+			{
+				int price = CC_Script.transmissionCost [n] - PlayerPrefs.GetInt ("Taxi_Simulator_Total_Cash");
+				UI_Manager.instance.need_Cash_Panel.needText.text = price.ToString ("#,#");
+
+				// The "#,#" format writes nothing for zero, so zero or less is printed plainly.
+				if (PlayerPrefs.GetInt ("Taxi_Simulator_Total_Cash") > 0)
+					UI_Manager.instance.need_Cash_Panel.haveText.text = PlayerPrefs.GetInt ("Taxi_Simulator_Total_Cash").ToString ("#,#");
+				else
+					UI_Manager.instance.need_Cash_Panel.haveText.text = PlayerPrefs.GetInt ("Taxi_Simulator_Total_Cash").ToString ();
+
+				UI_Manager.instance.need_Cash_Panel.Open ();
+			}
+		}
+		else
+		{			
+			// Owned or not yet buyable tiers fall through here and just select that wheel type.
+			for(int j = 0;j < tickImage.Length;j++)
+			{
+				tickImage[j].SetActive(false);
+			}
+
+			if (n == 0)
+			{
+				rcc_Script._wheelTypeChoise = RCC_CarControllerV3.WheelType.FWD;
+				tickImage [n].SetActive (true);
+			}
+			else if (n == 1)
+			{
+				rcc_Script._wheelTypeChoise = RCC_CarControllerV3.WheelType.RWD;
+				tickImage [n].SetActive (true);
+			}
+			else
+			{
+				rcc_Script._wheelTypeChoise = RCC_CarControllerV3.WheelType.AWD;
+				tickImage [n].SetActive (true);
+			}
+		}
+	}
+
+	void ClickSound()
+	{
+		if (BGSound.Instance != null)
+		{
+			BGSound.Instance.BTEffect();
+		}
+	}
+}
