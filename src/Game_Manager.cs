@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using MyExtensions;
 
 public class Game_Manager : MonoBehaviour
 {

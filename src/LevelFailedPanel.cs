@@ -26,8 +26,8 @@ public class LevelFailedPanel : MonoBehaviour
 
         // Prices come from the IAP catalog at Start, so the product IDs here must match the
         // catalog entries exactly.
-        taxiPriceText.text = CodelessIAPStoreListener.Instance.GetProduct("com.ralravio.unlockalltaxi").metadata.localizedPriceString;
-        removeAdsPriceText.text = CodelessIAPStoreListener.Instance.GetProduct("com.ralravio.removeads").metadata.localizedPriceString;
+        taxiPriceText.text = CodelessIAPStoreListener.Instance.GetProduct("com.crazytownsim.unlockalltaxi").metadata.localizedPriceString;
+        removeAdsPriceText.text = CodelessIAPStoreListener.Instance.GetProduct("com.crazytownsim.removeads").metadata.localizedPriceString;
     }
 
     public void OnMissionFailed()

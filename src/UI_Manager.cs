@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Purchasing;
-using MyExtensions;
 
 public class UI_Manager : MonoBehaviour
 {
@@ -206,14 +205,14 @@ public class UI_Manager : MonoBehaviour
 
         // Prices are the store's localised strings. Every product id must be in the IAP catalog
         // for its lookup to return a product.
-        shop_Panel.inAppTexts[0].text = "SMALL " + CodelessIAPStoreListener.Instance.GetProduct("com.ralravio.1000coin").metadata.localizedPriceString;
-        shop_Panel.inAppTexts[1].text = "SMALL " + CodelessIAPStoreListener.Instance.GetProduct("com.ralravio.5000coin").metadata.localizedPriceString;
-        shop_Panel.inAppTexts[2].text = "MEDIUM " + CodelessIAPStoreListener.Instance.GetProduct("com.ralravio.15000coin").metadata.localizedPriceString;
-        shop_Panel.inAppTexts[3].text = "MEDIUM " + CodelessIAPStoreListener.Instance.GetProduct("com.ralravio.45000coin").metadata.localizedPriceString;
-        shop_Panel.inAppTexts[4].text = "BIG " + CodelessIAPStoreListener.Instance.GetProduct("com.ralravio.125000coin").metadata.localizedPriceString;
-        shop_Panel.inAppTexts[5].text = "" + CodelessIAPStoreListener.Instance.GetProduct("com.ralravio.removeads").metadata.localizedPriceString;
-        choose_Car_Panel.removeAdPriceText.text = "" + CodelessIAPStoreListener.Instance.GetProduct("com.ralravio.removeads").metadata.localizedPriceString;
-        choose_Car_Panel.unlockAllTaxiText.text = "" + CodelessIAPStoreListener.Instance.GetProduct("com.ralravio.unlockalltaxi").metadata.localizedPriceString;
-        need_Cash_Mode_Panel.freeModePrice.text = "" + CodelessIAPStoreListener.Instance.GetProduct("com.ralravio.unlockfreemode").metadata.localizedPriceString;
+        shop_Panel.inAppTexts[0].text = "SMALL " + CodelessIAPStoreListener.Instance.GetProduct("com.crazytownsim.1000coin").metadata.localizedPriceString;
+        shop_Panel.inAppTexts[1].text = "SMALL " + CodelessIAPStoreListener.Instance.GetProduct("com.crazytownsim.5000coin").metadata.localizedPriceString;
+        shop_Panel.inAppTexts[2].text = "MEDIUM " + CodelessIAPStoreListener.Instance.GetProduct("com.crazytownsim.15000coin").metadata.localizedPriceString;
+        shop_Panel.inAppTexts[3].text = "MEDIUM " + CodelessIAPStoreListener.Instance.GetProduct("com.crazytownsim.45000coin").metadata.localizedPriceString;
+        shop_Panel.inAppTexts[4].text = "BIG " + CodelessIAPStoreListener.Instance.GetProduct("com.crazytownsim.125000coin").metadata.localizedPriceString;
+        shop_Panel.inAppTexts[5].text = "" + CodelessIAPStoreListener.Instance.GetProduct("com.crazytownsim.removeads").metadata.localizedPriceString;
+        choose_Car_Panel.removeAdPriceText.text = "" + CodelessIAPStoreListener.Instance.GetProduct("com.crazytownsim.removeads").metadata.localizedPriceString;
+        choose_Car_Panel.unlockAllTaxiText.text = "" + CodelessIAPStoreListener.Instance.GetProduct("com.crazytownsim.unlockalltaxi").metadata.localizedPriceString;
+        need_Cash_Mode_Panel.freeModePrice.text = "" + CodelessIAPStoreListener.Instance.GetProduct("com.crazytownsim.unlockfreemode").metadata.localizedPriceString;
     }
 }
