@@ -42,6 +42,8 @@ namespace UnityEngine
         public static bool Online = true;
         public static bool QuitRequested { get; internal set; }
 
+        public static IReadOnlyDictionary<string, object> Prefs { get { return PlayerPrefs.values; } }
+
         public static IEnumerable<GameObject> Objects { get { return objects.Where(o => !o.destroyed).ToArray(); } }
 
         public static void Print(string line)
@@ -50,7 +52,7 @@ namespace UnityEngine
             Echo?.Invoke(line);
         }
 
-        internal static void LogException(Exception e)
+        public static void LogException(Exception e)
         {
             var site = e.TargetSite;
             Print("[exception] " + e.GetType().Name + ": " + e.Message + (site != null ? " (at " + site.DeclaringType?.Name + "." + site.Name + ")" : ""));
