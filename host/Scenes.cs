@@ -413,7 +413,7 @@ public static class Scenes
         ui.try_Again_Panel = Panel<Try_Again_Panel>(canvas, "Try Again Panel");
         ui.exit_Panel = Panel<Exit_Panel>(canvas, "Exit Panel");
 
-        var daily = Panel<Daily_Reward_Panel>(canvas, "Daily Reward Panel");
+        var daily = ui.daily_Reward_Panel = Panel<Daily_Reward_Panel>(canvas, "Daily Reward Panel");
         daily.dailyRewards = new[] { 100, 200, 300, 400, 500, 750, 1000 };
         daily.rewardText = Many(7, i => Label(daily.gameObject, "Day " + (i + 1)));
         daily.claimImage = Many(7, i => daily.rewardText[i].gameObject.AddComponent<RawImage>());

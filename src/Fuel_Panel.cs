@@ -58,6 +58,8 @@ public class Fuel_Panel : MonoBehaviour
                 // In the menu the car's tank is topped up without a capacity check.
                 UI_Manager.instance.choose_Car_Panel.car[UI_Manager.instance.choose_Car_Panel.currentCar].GetComponent<RCC_CarControllerV3>().fuelTank += 10f;
                 UI_Manager.instance.header.fuelEmpty.Stop();
+                PlayerPrefs.SetFloat("Car_" + UI_Manager.instance.choose_Car_Panel.currentCar + "_Fuel", UI_Manager.instance.choose_Car_Panel.car[UI_Manager.instance.choose_Car_Panel.currentCar].GetComponent<RCC_CarControllerV3>().fuelTank);
+                UI_Manager.instance.header.LoadFuel();
                 // The "#,#" format yields an empty string for 0, hence the plain ToString branch.
                 if (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash") > 0)
                 {
@@ -121,7 +123,14 @@ public class Fuel_Panel : MonoBehaviour
         GoogleMobileAdsDemoScript.Instance.LogEvent("Button_Clicked", "WatchAd", "Fuel_Panel");
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
-            MyExtension.Open(Game_Manager.instance.no_Internet_Panel);
+            if (Game_Manager.instance != null)
+            {
+                MyExtension.Open(Game_Manager.instance.no_Internet_Panel);
+            }
+            else if (UI_Manager.instance != null)
+            {
+                MyExtension.Open(UI_Manager.instance.no_Internet_Panel);
+            }
         }
         else
         {
@@ -147,6 +156,8 @@ public class Fuel_Panel : MonoBehaviour
         {
             UI_Manager.instance.choose_Car_Panel.car[UI_Manager.instance.choose_Car_Panel.currentCar].GetComponent<RCC_CarControllerV3>().fuelTank += 20f;
             UI_Manager.instance.header.fuelEmpty.Stop();
+            PlayerPrefs.SetFloat("Car_" + UI_Manager.instance.choose_Car_Panel.currentCar + "_Fuel", UI_Manager.instance.choose_Car_Panel.car[UI_Manager.instance.choose_Car_Panel.currentCar].GetComponent<RCC_CarControllerV3>().fuelTank);
+            UI_Manager.instance.header.LoadFuel();
         }
 
         isOpen = false;

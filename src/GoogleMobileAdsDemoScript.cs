@@ -154,7 +154,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
                 PlayerPrefs.SetInt("FreeMode", 1);
                 UI_Manager.instance.select_Mode_Panel.freeModeLock.enabled = false;
                 UI_Manager.instance.need_Cash_Mode_Panel.Close();
-                UI_Manager.instance.need_Cash_Panel.isOpen = false;
+                UI_Manager.instance.need_Cash_Mode_Panel.isOpen = false;
                 break;
         }
 	}
@@ -338,6 +338,10 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
                 else if (UI_Manager.instance.fuel_Panel.isOpen)
                 {
                     UI_Manager.instance.fuel_Panel.FuelSuccess();
+                }
+                else if (UI_Manager.instance.daily_Reward_Panel.isOpen)
+                {
+                    UI_Manager.instance.daily_Reward_Panel.Success_Reward();
                 }
             }
             else if (Game_Manager.instance != null)

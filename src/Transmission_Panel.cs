@@ -125,6 +125,7 @@ public class Transmission_Panel : MonoBehaviour {
 					UI_Manager.instance.need_Cash_Panel.haveText.text = PlayerPrefs.GetInt ("Taxi_Simulator_Total_Cash").ToString ();
 
 				UI_Manager.instance.need_Cash_Panel.Open ();
+				UI_Manager.instance.need_Cash_Panel.isOpen = true;
 			}
 		}
 		else

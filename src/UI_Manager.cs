@@ -24,6 +24,7 @@ public class UI_Manager : MonoBehaviour
     public RateUs_Panel rateUs_Panel;
     public Try_Again_Panel try_Again_Panel;
     public Exit_Panel exit_Panel;
+    public Daily_Reward_Panel daily_Reward_Panel;
 
     public static UI_Manager instance;
 
