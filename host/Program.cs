@@ -122,12 +122,9 @@ public static class Commands
             .FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == (argument == null ? 0 : 1));
         if (method == null) return "no public " + target + (argument == null ? "()" : "(arg)");
         object value = argument == null ? null : Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture);
-        foreach (var wired in Scenes.Buttons)
-        {
-            if (wired.target != component || wired.method != parts[1] || wired.argument != null && !wired.argument.Equals(value)) continue;
-            if (!wired.button.gameObject.activeInHierarchy) return "refused: the " + wired.button.name + " button is hidden";
-            if (!wired.button.interactable) return "refused: the " + wired.button.name + " button is not interactable";
-        }
+        var buttons = Scenes.Buttons.Where(w => w.target == component && w.method == parts[1] && (w.argument == null || w.argument.Equals(value))).Select(w => w.button).ToArray();
+        if (buttons.Length > 0 && !buttons.Any(b => b.interactable && b.gameObject.activeInHierarchy))
+            return "refused: the " + buttons[0].name + " button is " + (buttons[0].interactable ? "hidden" : "not interactable");
         try { method.Invoke(component, argument == null ? new object[0] : new[] { value }); }
         catch (TargetInvocationException e) { Engine.LogException(e.InnerException); }
         return "";

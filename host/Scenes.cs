@@ -427,9 +427,10 @@ public static class Scenes
         fuel.purchaseBt = Child(go, "Purchase");
         Wire(fuel.purchaseBt, "10 Fuel", fuel, "Fuel10L");
         Wire(fuel.purchaseBt, "20 Fuel", fuel, "Fuel20L");
+        Wire(fuel.purchaseBt, "Full Tank Video", fuel, "WatchAd");
         fuel.videoBt = Wire(go, "Video", fuel, "WatchAd").gameObject;
-        fuel.restartBt = Wire(go, "Restart", fuel, "RestartButton").gameObject;
-        fuel.homeBt = Wire(go, "Home", fuel, "MainMenuButton").gameObject;
+        fuel.restartBt = Wire(go, "Restart", fuel, "RestartButton", null, false).gameObject;
+        fuel.homeBt = Wire(go, "Home", fuel, "MainMenuButton", null, false).gameObject;
         fuel.cancleBt = Wire(go, "Close", fuel, "CloseButton").gameObject;
         return fuel;
     }

@@ -79,6 +79,7 @@ public class CarTriggers : MonoBehaviour
                 Game_Manager.instance.fuel_Panel.homeBt.SetActive(false);
                 Game_Manager.instance.fuel_Panel.cancleBt.SetActive(true);
                 Game_Manager.instance.fuel_Panel.Open();
+                Game_Manager.instance.fuel_Panel.isOpen = true;
                
                 // The engine stays off until the panel is dealt with.
                 Game_Manager.instance.RCCV3.KillEngine();

@@ -68,7 +68,7 @@ public class Control_Panel : MonoBehaviour
         int _missionSelected = PlayerPrefs.GetInt("MissionSelected");
 
         characterIcon.texture = characterTex[Level_Manager.Instance.missions[_missionSelected].character_No];
-        playerTaxiMinimapIcon.sprite = taxiTex[PlayerPrefs.GetInt("PlayerCar")];
+        playerTaxiMinimapIcon.sprite = taxiTex[PlayerPrefs.GetInt("SelectedCar")];
     }
 
     /// <summary>

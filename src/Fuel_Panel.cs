@@ -84,13 +84,13 @@ public class Fuel_Panel : MonoBehaviour
     }
 
     /// <summary>
-    /// Costs 100 cash for 20 units, yet the room check only asks for 10 free units. This method
-    /// uses Game_Manager without checking for null, so it is meant for the driving scene only.
+    /// Costs 100 cash for 20 units, and only goes ahead when the tank has room for all 20. This
+    /// method uses Game_Manager without checking for null, so it is meant for the driving scene only.
     /// </summary>
     public void Fuel20L()
     {
         ClickSound();
-        if (Game_Manager.instance.RCCV3.fuelTankCapacity - Game_Manager.instance.RCCV3.fuelTank >= 10f)
+        if (Game_Manager.instance.RCCV3.fuelTankCapacity - Game_Manager.instance.RCCV3.fuelTank >= 20f)
         {
             GoogleMobileAdsDemoScript.Instance.LogEvent("Button_Clicked", "Fuel20L", "Fuel_Panel");
             if (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash") >= 100)
@@ -179,6 +179,7 @@ public class Fuel_Panel : MonoBehaviour
         }
 
         MyExtension.Close(this);
+        isOpen = false;
 
         GoogleMobileAdsDemoScript.Instance.LogEvent("Button_Clicked", "Back", "Fuel_Panel");
     }

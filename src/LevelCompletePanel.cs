@@ -91,7 +91,9 @@ public class LevelCompletePanel : MonoBehaviour
 
     void PlayAnim()
     {
-        // Distance and passengers reset so the next drop starts from zero.
+        // The drop's distance adds to the total, then distance and passengers reset so the next
+        // drop starts from zero.
+        PlayerPrefs.SetFloat("Taxi_Total_Distance", PlayerPrefs.GetFloat("Taxi_Total_Distance") + Game_Manager.instance.tempDistance);
         Game_Manager.instance.tempDistance = 0;
         PassengerHandler.instance.totalPassenger = 0;
 
@@ -251,15 +253,15 @@ public class LevelCompletePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Money is doubled and the new figure is added again; since the original amount was already
-    /// credited, a 200 reward ends with 600 in total rather than 400.
+    /// The reward, already credited once by OnMissionComplete, is credited once more and the
+    /// doubled figure is shown, so a 200 reward ends with 400 in total.
     /// </summary>
     public void DoubleMoneyReward()
     {
+        PlayerPrefs.SetInt("Taxi_Simulator_Total_Cash", (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash") + money));
         money += money;
         moneyText.text = money.ToString("0");
 
-        PlayerPrefs.SetInt("Taxi_Simulator_Total_Cash", (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash") + money));
         moneyTotalText.text = PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash").ToString();
     }
 

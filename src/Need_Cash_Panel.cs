@@ -46,7 +46,14 @@ public class Need_Cash_Panel : MonoBehaviour
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             MyExtension.Close(this);
-            MyExtension.Open(UI_Manager.instance.no_Internet_Panel);
+            if (Game_Manager.instance != null)
+            {
+                MyExtension.Open(Game_Manager.instance.no_Internet_Panel);
+            }
+            else if (UI_Manager.instance != null)
+            {
+                MyExtension.Open(UI_Manager.instance.no_Internet_Panel);
+            }
         }
         else
         {
@@ -66,8 +73,8 @@ public class Need_Cash_Panel : MonoBehaviour
 		PlayerPrefs.SetInt ("Taxi_Simulator_Total_Cash", PlayerPrefs.GetInt ("Taxi_Simulator_Total_Cash") + 100);
 		if (UI_Manager.instance != null) {
 			UI_Manager.instance.header.totalMoney.text = PlayerPrefs.GetInt ("Taxi_Simulator_Total_Cash").ToString("#,#");
+			NeedCoinsUpdate();
 		}
-		NeedCoinsUpdate();
 		MyExtension.Close(this);
         isOpen = false;
     }

@@ -161,6 +161,7 @@ public class StartTests : GameTest
         Assert.True(BGSound.Instance.Playarea.isPlaying);
 
         Click("HowtoPlay_Panel.ContinueButton");
+        Assert.False(IsOpen(gm.howtoPlay_Panel));
         Load("PlayArea");
         GetIn();
         Assert.False(IsOpen(Game_Manager.instance.howtoPlay_Panel));
