@@ -191,7 +191,7 @@ public static class Commands
             case UnityEngine.Object o when o == null: return "(destroyed)";
             case Text t: return "\"" + t.text + "\"" + (t.enabled ? "" : " (hidden)");
             case Image i: return "fill " + i.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) + " sprite " + (i.sprite?.name ?? "none");
-            case RawImage r: return "texture " + (r.texture?.name ?? "none") + (r.enabled ? "" : " (hidden)") + " " + r.color;
+            case RawImage r: return "texture " + (r.texture == null ? "none" : r.texture.name.Length > 0 ? r.texture.name : r.texture.width + "x" + r.texture.height) + (r.enabled ? "" : " (hidden)") + " " + r.color;
             case Slider s: return s.value.ToString("0.###", CultureInfo.InvariantCulture) + (s.enabled ? "" : " (disabled)");
             case Dropdown d: return "option " + d.value;
             case InputField f: return "\"" + f.text + "\"";

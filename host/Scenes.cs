@@ -167,7 +167,7 @@ public static class Scenes
         sound.BackGroundSound = Audio(sound.gameObject, "Menu Music", true);
         sound.BTSound = Audio(sound.gameObject, "Click", false);
         sound.Playarea = Audio(sound.gameObject, "Play Area Music", true);
-        new GameObject("Ads").AddComponent<GoogleMobileAdsDemoScript>();
+        new GameObject("Ads").AddComponent<GoogleMobileAdsDemoScript>().base_urlget = sheet;
         new GameObject("Leaderboard").AddComponent<Leaderboard>();
         var levels = new GameObject("Level_Manager").AddComponent<Level_Manager>();
         levels.missionNo = new int[5];

@@ -38,7 +38,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
 	}
 
     string applink = "https://play.google.com/store/apps/details?id=com.belreno.crazytownsim";
-	string base_urlget              =    "https://data.example/marketing/pub?output=tsv";
+	public string base_urlget              =    "https://data.example/marketing/pub?output=tsv";
 	string MainString                      =         "";
 	string[] splitedString;
 	public string applinkURL;                                        //..............from google sheet

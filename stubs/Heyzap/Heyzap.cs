@@ -38,7 +38,8 @@ namespace Heyzap
             listener = null;
         }
 
-        public static void Fetch() { ready = HeyzapAds.started && Engine.Online; }
+        /// <summary>A fetched ad stays ready until it is shown.</summary>
+        public static void Fetch() { ready |= HeyzapAds.started && Engine.Online; }
 
         public static bool IsAvailable() { return ready; }
 
