@@ -260,7 +260,7 @@ public static class Scenes
         player.AddComponent<Player>();
         player.AddComponent<DriveVehicle>();
         var finder = Child(player, "Location Finder").AddComponent<LocationFinder>();
-        finder.sphereCol = Sphere(finder.gameObject, 100f, true);
+        finder.sphereCol = Sphere(finder.gameObject, 60f, true);
         finder.sphereCol.enabled = false;
         return player;
     }
@@ -487,7 +487,7 @@ public static class Scenes
         return brake;
     }
 
-    /// <summary>A straight road along +z: the starts at z = 0, pick-up sites every 150 m ahead,
+    /// <summary>A straight road along +z: the starts at z = 0, pick-up sites every 50 m ahead,
     /// the traffic light between the first two, the gas station, an obstacle and a person behind.</summary>
     static void PlayArea()
     {
@@ -509,11 +509,11 @@ public static class Scenes
         gm.playerSpawningLocations = Many(10, i => Point("Player Start " + (i + 1), new Vector3(-4f, 0, 1f), 0));
         gm.pickUpLocations = Many(Sites, i =>
         {
-            var site = Point("Site " + (i + 1), new Vector3(0, 0, 150 * i + 50), 0, "Locations");
+            var site = Point("Site " + (i + 1), new Vector3(0, 0, 50 * i + 50), 0, "Locations");
             Box(site, new Vector3(6f, 3f, 6f), true);
             return site;
         });
-        gm.passengerLocations = Many(Sites, i => Point("Passenger Spot " + (i + 1), new Vector3(3.5f, 0, 150 * i + 50), 270));
+        gm.passengerLocations = Many(Sites, i => Point("Passenger Spot " + (i + 1), new Vector3(3.5f, 0, 50 * i + 50), 270));
         gm.dropZone = Engine.Asset(() => Zone("DropZone", "dropZone"));
         gm.pickUpZone = Engine.Asset(() => Zone("PickUpZone", "PickUpZone"));
 
@@ -522,9 +522,9 @@ public static class Scenes
         gm.gasStationIcons = new[] { Child(station, "Gas Station Icon") };
         gm.gasStationIcons[0].AddComponent<bl_MiniMapItem>().enabled = false;
 
-        var light = Point("Traffic Light", new Vector3(6f, 0, 125f), 180);
+        var light = Point("Traffic Light", new Vector3(6f, 0, 75f), 180);
         light.AddComponent<TrafficLight>().nodeComponent = light.AddComponent<Node>();
-        var crossing = Point("Light Trigger", new Vector3(0, 0, 125f), 180);
+        var crossing = Point("Light Trigger", new Vector3(0, 0, 75f), 180);
         Box(crossing, new Vector3(8f, 4f, 2f), true);
         crossing.AddComponent<TrafficRules>().trafficLight = light.GetComponent<TrafficLight>();
         Box(Point("Barrier", new Vector3(0, 0, -70f), 0, "Obstacle"), new Vector3(3f, 1f, 0.5f), false);

@@ -103,9 +103,9 @@ public class DrivingTests : GameTest
         RunUntil(() => gm.passengerIn, 10f);
         Assert.Same(gm.car.GetComponent<PlayerCarComponents>().passengerSitPoint, passenger.parent);
         RunUntil(() => PassengerHandler.instance.dropZone != null, 6f);
-        Assert.Equal(200f, PassengerHandler.instance.dropZone.transform.position.z);
+        Assert.Equal(150f, PassengerHandler.instance.dropZone.transform.position.z);
         Assert.False(PassengerHandler.instance.pickUpZone);
-        DriveTo(200f);
+        DriveTo(150f);
         RunUntil(() => passenger.CompareTag("Human"), 6f);
         Assert.True(passenger.parent == null && !gm.passengerIn && passenger.GetComponent<PassengerAI>() == null);
         Assert.True(passenger.GetComponent<AICharacterControl>().enabled && gm.levelCompletePanel.isOpen);
@@ -123,7 +123,7 @@ public class DrivingTests : GameTest
             PassengerHandler.instance.DropLocation();
             Engine.Run(1.1f);
             float z = PassengerHandler.instance.dropZone.transform.position.z;
-            Assert.True(mode == 0 && customers == 0 ? z == 200f : z >= 200f && z % 150f == 50f);
+            Assert.True(mode == 0 && customers == 0 ? z == 150f : z >= 150f && z % 50f == 0f);
             Object.Destroy(PassengerHandler.instance.dropZone);
         }
     }
@@ -496,8 +496,8 @@ public class DrivingTests : GameTest
         foreach (var (mode, xp, message) in new[] { (TrafficMode.Go, 150, "Green Light +50XP"), (TrafficMode.Wait, 150, "Green Light +50XP"), (TrafficMode.Stop, 130, "Red Light -20XP") })
         {
             RunUntil(() => node.trafficMode == mode, 30f);
-            Place(118f);
-            DriveTo(140f);
+            Place(68f);
+            DriveTo(90f);
             Assert.Equal((xp, message), (PlayerPrefs.GetInt("Total_XP"), gm.control_Panel.trafficText.text));
         }
         Assert.Equal(Color.red, gm.control_Panel.trafficText.color);

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class RCC_CarControllerV3 : MonoBehaviour
 {
-    public enum IndicatorsOn { Off, Right, Left, All }
+    public enum IndicatorsOn { Off, Right, Left }
 
     public enum WheelType { FWD, RWD, AWD }
 

@@ -277,7 +277,5 @@ namespace UnityEngine
 
         /// <summary>Includes max.</summary>
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
-
-        public static float value { get { return (float)random.NextDouble(); } }
     }
 }

@@ -59,7 +59,6 @@ namespace UnityEngine
         internal bool asset, kept, dying;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
@@ -202,7 +201,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -236,7 +234,7 @@ namespace UnityEngine
         internal bool done;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
@@ -262,8 +260,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Transform root { get { var t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
 
@@ -307,7 +303,5 @@ namespace UnityEngine
         }
 
         public Vector3 TransformPoint(Vector3 point) { return position + rotation * point; }
-
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 }

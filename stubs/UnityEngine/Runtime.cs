@@ -60,7 +60,7 @@ namespace UnityEngine
         public static void LogWarning(object message) { Engine.Print("[log] " + message); }
     }
 
-    public enum KeyCode { None, Escape, Space, Return, Backspace }
+    public enum KeyCode { None, Escape }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
