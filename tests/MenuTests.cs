@@ -159,6 +159,8 @@ public class MenuTests : GameTest
         var ui = Menu();
         Customize("TransmissionButton", 2000);
         var car = Shown(ui);
+        Click("Transmission_Panel.UpgradeButton", 2);
+        Assert.Equal((2000, 0), (Cash, PlayerPrefs.GetInt("Car_0_Transmission_2_Locked")));
         Click("Transmission_Panel.UpgradeButton", 1);
         Assert.Equal((500, RCC_CarControllerV3.WheelType.RWD, 1), (Cash, car._wheelTypeChoise, PlayerPrefs.GetInt("Car_0_WheelType_")));
         Click("Transmission_Panel.UpgradeButton", 0);
