@@ -87,7 +87,8 @@ public static class Commands
         return answer;
     }
 
-    static Component Find(string typeName)
+    /// <summary>The scene's component of that type, an active one first.</summary>
+    public static Component Find(string typeName)
     {
         var all = Engine.Objects.SelectMany(o => o.GetComponents<Component>()).Where(c => c.GetType().Name == typeName).ToArray();
         return all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();

@@ -5,10 +5,6 @@ using Xunit;
 /// <summary>Jobs 29 to 40: the driving scene, with the taxi driven by the axes.</summary>
 public class DrivingTests : GameTest
 {
-    const string CashKey = "Taxi_Simulator_Total_Cash";
-
-    static int Cash { get { return PlayerPrefs.GetInt(CashKey); } }
-
     static Game_Manager InCar(int car = 0, int mission = 0, int mode = 0)
     {
         var gm = Drive(car, mission, mode);

@@ -10,12 +10,22 @@ using Xunit;
 /// builds them with the host's own commands, and fails when a script threw.</summary>
 public abstract class GameTest : IDisposable
 {
+    protected const string CashKey = "Taxi_Simulator_Total_Cash";
+
     protected GameTest()
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        Engine.Reset();
-        Scenes.Register(Scenes.DefaultSheet);
+        Restart();
     }
+
+    /// <summary>A fresh start of the app, its marketing sheet at that address.</summary>
+    protected static void Restart(string sheet = Scenes.DefaultSheet)
+    {
+        Engine.Reset();
+        Scenes.Register(sheet);
+    }
+
+    protected static int Cash { get { return PlayerPrefs.GetInt(CashKey); } }
 
     public virtual void Dispose()
     {
@@ -53,12 +63,7 @@ public abstract class GameTest : IDisposable
 
     protected static string Do(string command) { return Commands.Run(command); }
 
-    /// <summary>The scene's component of that type, an active one first.</summary>
-    protected static T Get<T>() where T : Component
-    {
-        var all = Engine.Objects.Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray();
-        return all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
-    }
+    protected static T Get<T>() where T : Component { return (T)Commands.Find(typeof(T).Name); }
 
     protected static bool IsOpen(Component panel) { return panel.gameObject.activeInHierarchy && panel.GetComponent<Animation>().IsPlaying("Open"); }
 

@@ -7,8 +7,6 @@ using Xunit;
 /// <summary>Jobs 6 to 26: the menu, from the Splash scene as a player reaches each job.</summary>
 public class MenuTests : GameTest
 {
-    const string CashKey = "Taxi_Simulator_Total_Cash";
-
     static UI_Manager Menu(int cash = 0)
     {
         Load("Splash");
@@ -16,8 +14,6 @@ public class MenuTests : GameTest
         Engine.Run(0.6f);
         return UI_Manager.instance;
     }
-
-    static int Cash { get { return PlayerPrefs.GetInt(CashKey); } }
 
     static RCC_CarControllerV3 Shown(UI_Manager ui) { return ui.choose_Car_Panel.car[ui.choose_Car_Panel.currentCar].GetComponent<RCC_CarControllerV3>(); }
 

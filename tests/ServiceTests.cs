@@ -50,8 +50,7 @@ public class ServiceTests : GameTest
         Assert.Null(Shows(ads.Show_R));
         Assert.True(IsOpen(gm.try_Again_Panel));
 
-        Engine.Reset();
-        Scenes.Register(Scenes.DefaultSheet);
+        Restart();
         PlayerPrefs.SetInt("Taxi_Simulator_Remove_Ads", 123);
         Load("Splash");
         ads = GoogleMobileAdsDemoScript.Instance;
@@ -100,8 +99,7 @@ public class ServiceTests : GameTest
         {
             foreach (var (online, app) in new[] { (true, link), (true, "https://play.google.com/store/apps/details?id=com.belreno.crazytownsim"), (false, link) })
             {
-                Engine.Reset();
-                Scenes.Register(root + "marketing/pub");
+                Restart(root + "marketing/pub");
                 link = app;
                 Engine.Online = online;
                 Load("Splash");
@@ -113,8 +111,7 @@ public class ServiceTests : GameTest
                 Assert.Equal(!online, Logged("[log] Error : Cannot resolve destination host") && Logged("[log] Not Connected"));
             }
             Engine.Online = true;
-            Engine.Reset();
-            Scenes.Register(root + "marketing/pub");
+            Restart(root + "marketing/pub");
             link = "https://play.google.com/store/apps/details?id=com.example.citybus";
             Load("Splash");
             Engine.Run(0.1f);
@@ -136,8 +133,7 @@ public class ServiceTests : GameTest
         foreach (var (online, achievement) in new[] { (true, "1"), (true, "3"), (true, "6"), (true, null), (false, null) })
         {
             Engine.SavePrefs(prefs);
-            Engine.Reset();
-            Scenes.Register(Scenes.DefaultSheet);
+            Restart();
             Engine.LoadPrefs(prefs);
             Engine.Online = online;
             Load("Splash");
@@ -151,8 +147,7 @@ public class ServiceTests : GameTest
         Assert.Contains("[social] not signed in: no leaderboards", Engine.Log);
 
         Do("net on");
-        Engine.Reset();
-        Scenes.Register(Scenes.DefaultSheet);
+        Restart();
         PlayerPrefs.SetFloat("Taxi_Total_Distance", 60f);
         PlayerPrefs.SetInt("Total_XP", 340);
         PlayerPrefs.SetFloat("Total_Play_Time", 7300f);

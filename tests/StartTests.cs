@@ -68,8 +68,7 @@ public class StartTests : GameTest
         Assert.Same(sound, BGSound.Instance);
         Assert.Single(Engine.Objects, o => o.GetComponent<BGSound>() != null);
 
-        Engine.Reset();
-        Scenes.Register(Scenes.DefaultSheet);
+        Restart();
         PlayerPrefs.SetInt("Sound", 1);
         Load("Loading_Start");
         Assert.False(BGSound.Instance.BackGroundSound.isPlaying);

@@ -442,11 +442,7 @@ namespace UnityEngine
             go.transform.localScale = source.transform.localScale;
             foreach (var c in source.components) if (!(c is Transform)) map[c] = go.AddComponent(c.GetType());
             foreach (var child in source.transform.children)
-            {
-                var copy = CloneTree(child.gameObject, map);
-                copy.transform.parentValue = go.transform;
-                go.transform.children.Add(copy.transform);
-            }
+                CloneTree(child.gameObject, map).transform.SetParent(go.transform, false);
             return go;
         }
 

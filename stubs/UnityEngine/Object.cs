@@ -268,30 +268,23 @@ namespace UnityEngine
         public Transform GetChild(int index) { return children[index]; }
 
         /// <summary>Keeps the world pose, as Unity does.</summary>
-        public Transform parent
-        {
-            get { return parentValue; }
-            set
-            {
-                if (value == parentValue) return;
-                Vector3 p = position;
-                Quaternion r = rotation;
-                bool was = gameObject.activeInHierarchy;
-                if (parentValue != null) parentValue.children.Remove(this);
-                parentValue = value;
-                if (value != null) value.children.Add(this);
-                position = p;
-                rotation = r;
-                if (was != gameObject.activeInHierarchy) Engine.ActivationChanged(gameObject, !was);
-            }
-        }
+        public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
 
         public void SetParent(Transform value, bool worldPositionStays)
         {
-            if (worldPositionStays) { parent = value; return; }
+            if (value == parentValue) return;
+            Vector3 p = position;
+            Quaternion r = rotation;
+            bool was = gameObject.activeInHierarchy;
             if (parentValue != null) parentValue.children.Remove(this);
             parentValue = value;
             if (value != null) value.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = p;
+                rotation = r;
+            }
+            if (was != gameObject.activeInHierarchy) Engine.ActivationChanged(gameObject, !was);
         }
 
         /// <summary>A null target does nothing, as in Unity.</summary>
