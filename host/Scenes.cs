@@ -158,8 +158,9 @@ public static class Scenes
         return sphere;
     }
 
-    /// <summary>The persistent managers; duplicates remove themselves in Awake.</summary>
-    static void Managers()
+    /// <summary>The persistent managers; duplicates remove themselves in Awake. The intro's
+    /// scripts don't use the ads manager, so it starts with the menu.</summary>
+    static void Managers(bool ads = true)
     {
         Buttons.Clear();
         var sound = new GameObject("BGSound").AddComponent<BGSound>();
@@ -167,7 +168,7 @@ public static class Scenes
         sound.BackGroundSound = Audio(sound.gameObject, "Menu Music", true);
         sound.BTSound = Audio(sound.gameObject, "Click", false);
         sound.Playarea = Audio(sound.gameObject, "Play Area Music", true);
-        new GameObject("Ads").AddComponent<GoogleMobileAdsDemoScript>().base_urlget = sheet;
+        if (ads) new GameObject("Ads").AddComponent<GoogleMobileAdsDemoScript>().base_urlget = sheet;
         new GameObject("Leaderboard").AddComponent<Leaderboard>();
         var levels = new GameObject("Level_Manager").AddComponent<Level_Manager>();
         levels.missionNo = new int[5];
@@ -181,7 +182,7 @@ public static class Scenes
 
     static void LoadingStart()
     {
-        Managers();
+        Managers(false);
         var canvas = new GameObject("Canvas");
         var start = canvas.AddComponent<Loading_Start>();
         start.playAnim = Anim(Child(canvas, "Play Button"), "Pulse");
@@ -384,7 +385,7 @@ public static class Scenes
         free.socialButton = new[] { "RateUs", "FacebookLike", "InstagramFollow", "TwitterFollow", "YoutubeSubscribe" }
             .Select(handler => Wire(free.gameObject, handler, free, handler)).ToArray();
 
-        ui.fuel_Panel = FuelPanel(canvas);
+        ui.fuel_Panel = FuelPanel(canvas, false);
 
         var shop = ui.shop_Panel = Panel<Shop_Panel>(canvas, "Shop Panel");
         shop.inAppTexts = Many(6, i => Label(shop.gameObject, "Price " + (i + 1)));
@@ -420,13 +421,14 @@ public static class Scenes
         daily.claimTexture = Art("Not Claimable", "Claim", "Claim By Video");
     }
 
-    static Fuel_Panel FuelPanel(GameObject canvas)
+    /// <summary>The fuel panel; its "20 Fuel" button is the driving scene's only (hidden in the menu).</summary>
+    static Fuel_Panel FuelPanel(GameObject canvas, bool driving)
     {
         var fuel = Panel<Fuel_Panel>(canvas, "Fuel Panel");
         var go = fuel.gameObject;
         fuel.purchaseBt = Child(go, "Purchase");
         Wire(fuel.purchaseBt, "10 Fuel", fuel, "Fuel10L");
-        Wire(fuel.purchaseBt, "20 Fuel", fuel, "Fuel20L");
+        Wire(fuel.purchaseBt, "20 Fuel", fuel, "Fuel20L", null, driving);
         Wire(fuel.purchaseBt, "Full Tank Video", fuel, "WatchAd");
         fuel.videoBt = Wire(go, "Video", fuel, "WatchAd").gameObject;
         fuel.restartBt = Wire(go, "Restart", fuel, "RestartButton", null, false).gameObject;
@@ -552,7 +554,7 @@ public static class Scenes
         pause.sound = Add<RawImage>(pause.gameObject, "Sound");
         pause.soundTexture = Art("Sound On", "Sound Off");
 
-        gm.fuel_Panel = FuelPanel(canvas);
+        gm.fuel_Panel = FuelPanel(canvas, true);
         gm.repair_Car_Panel = Panel<Repair_Car_Panel>(canvas, "Repair Panel");
         gm.repair_Car_Panel.timerTxt = Label(gm.repair_Car_Panel.gameObject, "Timer", "00:10");
 

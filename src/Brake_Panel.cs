@@ -57,9 +57,13 @@ public class Brake_Panel : MonoBehaviour
         {
             normalFrontBrake_Slider.enabled = false;
             normalRearBrake_Slider.enabled = false;
+            ownedObj[0].SetActive(false);
+            costText[0].gameObject.SetActive(true);
         }
         else
         {
+            normalFrontBrake_Slider.enabled = true;
+            normalRearBrake_Slider.enabled = true;
             ownedObj[0].SetActive(true);
             costText[0].gameObject.SetActive(false);
         }
@@ -68,9 +72,13 @@ public class Brake_Panel : MonoBehaviour
         {
             frontHandBrake_Slider.enabled = false;
             rearHandBrake_Slider.enabled = false;
+            ownedObj[1].SetActive(false);
+            costText[1].gameObject.SetActive(true);
         }
         else
         {
+            frontHandBrake_Slider.enabled = true;
+            rearHandBrake_Slider.enabled = true;
             ownedObj[1].SetActive(true);
             costText[1].gameObject.SetActive(false);
         }

@@ -158,6 +158,7 @@ public class Fuel_Panel : MonoBehaviour
             UI_Manager.instance.header.fuelEmpty.Stop();
             PlayerPrefs.SetFloat("Car_" + UI_Manager.instance.choose_Car_Panel.currentCar + "_Fuel", UI_Manager.instance.choose_Car_Panel.car[UI_Manager.instance.choose_Car_Panel.currentCar].GetComponent<RCC_CarControllerV3>().fuelTank);
             UI_Manager.instance.header.LoadFuel();
+            MyExtension.Close(this);
         }
 
         isOpen = false;

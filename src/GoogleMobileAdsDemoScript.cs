@@ -271,6 +271,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
         }
         else
         {
+            HZIncentivizedAd.Fetch();
             if(UI_Manager.instance != null)
             {
                 UI_Manager.instance.try_Again_Panel.Open();

@@ -50,6 +50,7 @@ public class Need_Cash_Mode_Panel : MonoBehaviour
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             MyExtension.Close(this);
+            isOpen = false;
             MyExtension.Open(UI_Manager.instance.no_Internet_Panel);
         }
         else

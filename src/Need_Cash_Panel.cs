@@ -46,6 +46,7 @@ public class Need_Cash_Panel : MonoBehaviour
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             MyExtension.Close(this);
+            isOpen = false;
             if (Game_Manager.instance != null)
             {
                 MyExtension.Open(Game_Manager.instance.no_Internet_Panel);

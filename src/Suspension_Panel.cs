@@ -48,9 +48,13 @@ public class Suspension_Panel : MonoBehaviour
         {
             SSF_Slider.enabled = false;
             SSR_Slider.enabled = false;
+            ownedObj[0].SetActive(false);
+            costText[0].gameObject.SetActive(true);
         }
         else
         {
+            SSF_Slider.enabled = true;
+            SSR_Slider.enabled = true;
             ownedObj[0].SetActive(true);
             costText[0].gameObject.SetActive(false);
         }
@@ -59,9 +63,13 @@ public class Suspension_Panel : MonoBehaviour
         {
             FC_Slider.enabled = false;
             RC_Slider.enabled = false;
+            ownedObj[1].SetActive(false);
+            costText[1].gameObject.SetActive(true);
         }
         else
         {
+            FC_Slider.enabled = true;
+            RC_Slider.enabled = true;
             ownedObj[1].SetActive(true);
             costText[1].gameObject.SetActive(false);
         }

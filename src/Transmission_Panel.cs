@@ -130,7 +130,11 @@ public class Transmission_Panel : MonoBehaviour {
 		}
 		else
 		{			
-			// Owned or not yet buyable tiers fall through here and just select that wheel type.
+			// Owned or not yet buyable tiers fall through here and just select that wheel type; only
+			// an owned one is saved.
+			if (PlayerPrefs.GetInt ("Car_" + carNo + "_Transmission_" + n + "_Locked") == 1)
+				PlayerPrefs.SetInt ("Car_" + carNo + "_WheelType_", n);
+
 			for(int j = 0;j < tickImage.Length;j++)
 			{
 				tickImage[j].SetActive(false);

@@ -17,6 +17,15 @@ public class MenuTests : GameTest
 
     static RCC_CarControllerV3 Shown(UI_Manager ui) { return ui.choose_Car_Panel.car[ui.choose_Car_Panel.currentCar].GetComponent<RCC_CarControllerV3>(); }
 
+    /// <summary>Back to the garage, to the next car that way, and that tab on it.</summary>
+    static void Reopen(string turn, string tab)
+    {
+        Click("Taxi_Customization_Panel.BackButton");
+        Click("Choose_Car_Panel." + turn);
+        Click("Choose_Car_Panel.UpgradeButton");
+        Click("Footer." + tab);
+    }
+
     static void Customize(string tab, int cash)
     {
         Click("Splash_Panel.GarageButton");
@@ -160,7 +169,10 @@ public class MenuTests : GameTest
         Click("Transmission_Panel.UpgradeButton", 1);
         Assert.Equal((500, RCC_CarControllerV3.WheelType.RWD, 1), (Cash, car._wheelTypeChoise, PlayerPrefs.GetInt("Car_0_WheelType_")));
         Click("Transmission_Panel.UpgradeButton", 0);
-        Assert.Equal((500, RCC_CarControllerV3.WheelType.FWD), (Cash, car._wheelTypeChoise));
+        Assert.Equal((500, RCC_CarControllerV3.WheelType.FWD, 0), (Cash, car._wheelTypeChoise, PlayerPrefs.GetInt("Car_0_WheelType_")));
+        Click("Footer.EngineButton");
+        Click("Footer.TransmissionButton");
+        Assert.True(ui.taxi_Customization_Panel.transmission_Panel.tickImage[0].activeSelf);
         Click("Transmission_Panel.UpgradeButton", 2);
         Assert.Equal(("2,500", "500", 0), (ui.need_Cash_Panel.needText.text, ui.need_Cash_Panel.haveText.text, PlayerPrefs.GetInt("Car_0_Transmission_2_Locked")));
         Assert.True(ui.need_Cash_Panel.isOpen);
@@ -190,6 +202,15 @@ public class MenuTests : GameTest
         Assert.Equal((10f, 10f, -2f), (PlayerPrefs.GetFloat("Car_0_FC_Slider"), car.FrontLeftWheelCollider.camber, car.RearLeftWheelCollider.camber));
         Click("Suspension_Panel.BuyButton", 1);
         Assert.Equal(3000, Cash);
+
+        var suspension = ui.taxi_Customization_Panel.suspension_Panel;
+        PlayerPrefs.SetInt("Car_1Lock", 1);
+        foreach (var (turn, owned) in new[] { ("CarRightClick", false), ("CarLeftClick", true) })
+        {
+            Reopen(turn, "SuspensionButton");
+            Assert.Equal(owned, Do("set Suspension_Panel.RC_Slider 2") == "");
+            Assert.Equal(new[] { owned, owned, !owned }, new[] { suspension.FC_Slider.enabled, suspension.ownedObj[1].activeSelf, suspension.costText[1].gameObject.activeSelf });
+        }
     }
 
     [Fact]
@@ -206,6 +227,15 @@ public class MenuTests : GameTest
         for (int i = 0; i < 12; i++) Click("Brake_Panel.NormalFrontBrakePlus");
         Click("Brake_Panel.NormalRearBrakeMinus");
         Assert.Equal((1f, 0.2f), (PlayerPrefs.GetFloat("Car_0_Normal_FrontBrake_Slider"), (float)Math.Round(PlayerPrefs.GetFloat("Car_0_Normal_RearBrake_Slider"), 4)));
+
+        var brake = ui.taxi_Customization_Panel.brake_Panel;
+        PlayerPrefs.SetInt("Car_1Lock", 1);
+        foreach (var (turn, owned) in new[] { ("CarRightClick", false), ("CarLeftClick", true) })
+        {
+            Reopen(turn, "BrakeButton");
+            Assert.Equal(owned, Do("set Brake_Panel.normalFrontBrake_Slider 0.5") == "");
+            Assert.Equal(new[] { owned, !owned }, new[] { brake.ownedObj[0].activeSelf, brake.costText[0].gameObject.activeSelf });
+        }
     }
 
     [Fact]
@@ -482,13 +512,13 @@ public class MenuTests : GameTest
         Do("net off");
         Click("Select_Mode_Panel.FreeModeButton");
         Click("Need_Cash_Mode_Panel.WatchVideoNeedCoins");
-        Assert.True(IsOpen(ui.no_Internet_Panel) && !IsOpen(ui.need_Cash_Mode_Panel));
+        Assert.True(IsOpen(ui.no_Internet_Panel) && !IsOpen(ui.need_Cash_Mode_Panel) && !ui.need_Cash_Mode_Panel.isOpen);
         Click("No_Internet_Panel.BackButton");
         Click("Select_Mode_Panel.BackButton");
         Click("Splash_Panel.GarageButton");
         Click("Choose_Car_Panel.CarBuyClick");
         Click("Need_Cash_Panel.WatchVideoNeedCoins");
-        Assert.True(IsOpen(ui.no_Internet_Panel) && !IsOpen(need));
+        Assert.True(IsOpen(ui.no_Internet_Panel) && !IsOpen(need) && !need.isOpen);
         Assert.Equal(1400, Cash);
     }
 
@@ -515,6 +545,8 @@ public class MenuTests : GameTest
         Click("Free_Cash_Panel.WatchVideoCoins");
         Assert.True(IsOpen(ui.try_Again_Panel));
         Click("Try_Again_Panel.BackButton");
+        Click("Free_Cash_Panel.WatchVideoCoins");
+        Assert.Equal(100, Cash);
         Do("net off");
         Click("Free_Cash_Panel.WatchVideoCoins");
         Click("No_Internet_Panel.BackButton");
@@ -549,11 +581,15 @@ public class MenuTests : GameTest
         Click("Fuel_Panel.Fuel10L");
         Assert.Equal((50, 13f, "13/40"), (Cash, PlayerPrefs.GetFloat("Car_0_Fuel"), ui.header.fuelText.text));
         Assert.False(ui.header.fuelEmpty.isPlaying);
-        Click("Fuel_Panel.WatchAd");
-        Assert.Equal((33f, "33/40"), (PlayerPrefs.GetFloat("Car_0_Fuel"), ui.header.fuelText.text));
+        Assert.StartsWith("refused", Do("click Fuel_Panel.Fuel20L"));
         Do("net off");
         Click("Fuel_Panel.WatchAd");
         Assert.True(IsOpen(ui.no_Internet_Panel));
+        Click("No_Internet_Panel.BackButton");
+        Do("net on");
+        Click("Fuel_Panel.WatchAd");
+        Assert.Equal((33f, "33/40"), (PlayerPrefs.GetFloat("Car_0_Fuel"), ui.header.fuelText.text));
+        Assert.False(IsOpen(ui.fuel_Panel) || ui.fuel_Panel.isOpen);
         Assert.Equal(33f, Menu().choose_Car_Panel.car[0].GetComponent<RCC_CarControllerV3>().fuelTank);
     }
 }

@@ -113,8 +113,11 @@ public class ServiceTests : GameTest
             Engine.Online = true;
             Restart(root + "marketing/pub");
             link = "https://play.google.com/store/apps/details?id=com.example.citybus";
-            Load("Splash");
+            Load("Loading_Start");
+            Click("Loading_Start.Play");
+            RunUntil(() => Engine.ActiveScene == "Splash", 1f);
             Engine.Run(0.1f);
+            Assert.True(UI_Manager.instance.splash_Panel.bg.IsPlaying("MarketingOpen"));
             Click("Splash_Panel.MoreGamesLink");
             Assert.Contains("[url] " + link, Engine.Log);
             Assert.Contains("[analytics] MoreGames Clicked=City Bus", Engine.Log);
