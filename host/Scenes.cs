@@ -519,7 +519,7 @@ public static class Scenes
         gm.dropZone = Engine.Asset(() => Zone("DropZone", "dropZone"));
         gm.pickUpZone = Engine.Asset(() => Zone("PickUpZone", "PickUpZone"));
 
-        var station = Point("Gas Station", new Vector3(0, 0, -30f), 180, "FuelStation");
+        var station = Point("Gas Station", new Vector3(0, 0, -30f), 0, "FuelStation");
         Box(station, new Vector3(6f, 3f, 8f), true);
         gm.gasStationIcons = new[] { Child(station, "Gas Station Icon") };
         gm.gasStationIcons[0].AddComponent<bl_MiniMapItem>().enabled = false;

@@ -93,6 +93,21 @@ public class CarTriggers : MonoBehaviour
 
     }
 
+    //Empty tank: the other half of the station's set, video, restart and main menu
+    private void Update()
+    {
+        if (DriveVehicle.instance.inCar == true && Game_Manager.instance.RCCV3.fuelTank <= 0 && !Game_Manager.instance.fuel_Panel.isOpen)
+        {
+            Game_Manager.instance.fuel_Panel.purchaseBt.SetActive(false);
+            Game_Manager.instance.fuel_Panel.videoBt.SetActive(true);
+            Game_Manager.instance.fuel_Panel.restartBt.SetActive(true);
+            Game_Manager.instance.fuel_Panel.homeBt.SetActive(true);
+            Game_Manager.instance.fuel_Panel.cancleBt.SetActive(false);
+            Game_Manager.instance.fuel_Panel.Open();
+            Game_Manager.instance.fuel_Panel.isOpen = true;
+        }
+    }
+
     private void OnTriggerExit(Collider other)
     {
 

@@ -347,7 +347,11 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
             }
             else if (Game_Manager.instance != null)
             {
-                if (Game_Manager.instance.fuel_Panel.isOpen)
+                if (Game_Manager.instance.need_Cash_Panel.isOpen)
+                {
+                    Game_Manager.instance.need_Cash_Panel.SuccessMoney();
+                }
+                else if (Game_Manager.instance.fuel_Panel.isOpen)
                 {
                     Game_Manager.instance.fuel_Panel.FuelSuccess();
                 }
@@ -358,10 +362,6 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
                 else if (Game_Manager.instance.levelCompletePanel.isOpen)
                 {
                     Game_Manager.instance.levelCompletePanel.DoubleMoneyReward();
-                }
-                else if (Game_Manager.instance.need_Cash_Panel.isOpen)
-                {
-                    Game_Manager.instance.need_Cash_Panel.SuccessMoney();
                 }
             }
         }

@@ -74,6 +74,7 @@ public class Level_Manager : MonoBehaviour
     public void GetFreeModeMission()
     {
         int r;
+        missionFreeModeLeft.Clear();
         for (int i = 0; i < missions.Length; i++)
         {
             if (PlayerPrefs.GetInt("FreeModeMissionCleared" + i) == 0)

@@ -9,6 +9,7 @@ public class Player : MonoBehaviour
     private GameObject handleTrigger;
     private DriveVehicle driveVehicle;
     private Animator anim;
+    private bool inCarSetUp;
 
     // Use this for initialization
     void Start()
@@ -52,11 +53,11 @@ public class Player : MonoBehaviour
         }
         else if (driveVehicle.playerCarStatus == PlayerCarStatus.inCar)
         {
-            // canControl was cleared in Start. Its first true value acts as the one-shot guard: on
-            // the first in-car frame it enables driving, the minimap gas icons, the control panel
-            // and the how-to-play screen.
-            if (Game_Manager.instance.RCCV3.canControl == false)
+            // canControl was cleared in Start. Only on the first in-car frame: enables driving, the
+            // minimap gas icons, the control panel and the how-to-play screen.
+            if (!inCarSetUp)
             {
+                inCarSetUp = true;
                 Game_Manager.instance.RCCV3.canControl = true;
                 for (int i = 0; i < Game_Manager.instance.gasStationIcons.Length; i++)
                 {

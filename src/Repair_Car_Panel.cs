@@ -66,6 +66,7 @@ public class Repair_Car_Panel : MonoBehaviour {
 				Game_Manager.instance.control_Panel.healthBar[1].enabled = true;
 				MyExtension.Close (this);
 				isOpen = false;
+				timer = 10;
             }
             else
             {
@@ -116,6 +117,7 @@ public class Repair_Car_Panel : MonoBehaviour {
 
         MyExtension.Close(this);
         isOpen = false;
+        timer = 10;
     }
 
     public void Car()

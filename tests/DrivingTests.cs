@@ -12,13 +12,15 @@ public class DrivingTests : GameTest
         return gm;
     }
 
-    /// <summary>Drives in the current gear and brakes to a stop at z.</summary>
+    /// <summary>Drives in the current gear and brakes to a stop at z, or until the taxi is
+    /// stopped out of the player's control.</summary>
     static void DriveTo(float z)
     {
         var rcc = Game_Manager.instance.RCCV3;
         RunUntil(() =>
         {
-            bool brake = (z - rcc.transform.position.z) * rcc.direction <= rcc.speed * rcc.speed / 288f;
+            bool brake = (z - rcc.transform.position.z) * rcc.direction * rcc.transform.forward.z <= rcc.speed * rcc.speed / 288f;
+            brake |= !rcc.canControl;
             Do("axis Vertical " + (brake ? "0" : "1"));
             return brake && rcc.speed == 0f;
         }, 60f);
@@ -97,6 +99,7 @@ public class DrivingTests : GameTest
         Assert.Equal((new Vector3(3.5f, 0, 50), new Vector3(0, 0, 50)), (passenger.position, PassengerHandler.instance.pickUpZone.transform.position));
         DriveTo(50f);
         RunUntil(() => gm.passengerIn, 10f);
+        Assert.Equal(0f, Throttle(0.5f));
         Assert.Same(gm.car.GetComponent<PlayerCarComponents>().passengerSitPoint, passenger.parent);
         RunUntil(() => PassengerHandler.instance.dropZone != null, 6f);
         Assert.Equal(150f, PassengerHandler.instance.dropZone.transform.position.z);
@@ -105,6 +108,16 @@ public class DrivingTests : GameTest
         RunUntil(() => passenger.CompareTag("Human"), 6f);
         Assert.True(passenger.parent == null && !gm.passengerIn && passenger.GetComponent<PassengerAI>() == null);
         Assert.True(passenger.GetComponent<AICharacterControl>().enabled && gm.levelCompletePanel.isOpen);
+        Assert.Equal(0f, Throttle(1f));
+    }
+
+    /// <summary>Holds the throttle that long and tells the speed reached.</summary>
+    static float Throttle(float seconds)
+    {
+        Do("axis Vertical 1");
+        Engine.Run(seconds);
+        Do("axis Vertical 0");
+        return Game_Manager.instance.RCCV3.speed;
     }
 
     [Fact]
@@ -233,19 +246,26 @@ public class DrivingTests : GameTest
     }
 
     [Fact]
-    public void FreeModeNextCallsTheNextPassengerInPlace()
+    public void FreeModeNextCallsTheNextPassengerInPlaceFromTheUnclearedMissions()
     {
+        PlayerPrefs.SetInt("FreeModeMissionCleared0", 1);
+        PlayerPrefs.SetInt("FreeModeMissionCleared1", 1);
         var gm = InCar(0, 0, 1);
         RunUntil(() => PlayerCarComponents.instance.passenger != null, 2f);
-        var first = PlayerCarComponents.instance.passenger;
-        gm.RCCV3.canControl = false;
-        gm.missionSuccess_Panel.OnMissionSuccess();
-        Engine.Run(1.1f);
-        Click("MissionSuccess_Panel.CollectButton");
-        Engine.Run(2.1f);
-        Click("LevelCompletePanel.NextButton");
-        Assert.True(gm.RCCV3.canControl && !IsOpen(gm.levelCompletePanel) && Engine.ActiveScene == "PlayArea");
-        RunUntil(() => PlayerCarComponents.instance.passenger != first, 2f);
+        foreach (int left in new[] { 5, 8 })
+        {
+            var first = PlayerCarComponents.instance.passenger;
+            gm.RCCV3.canControl = false;
+            gm.missionSuccess_Panel.OnMissionSuccess();
+            Engine.Run(1.1f);
+            Click("MissionSuccess_Panel.CollectButton");
+            Engine.Run(2.1f);
+            Click("LevelCompletePanel.NextButton");
+            Assert.True(gm.RCCV3.canControl && !IsOpen(gm.levelCompletePanel) && Engine.ActiveScene == "PlayArea");
+            Assert.Equal(left, Level_Manager.Instance.missionFreeModeLeft.Count);
+            Assert.Equal(Enumerable.Range(0, 8).Where(i => PlayerPrefs.GetInt("FreeModeMissionCleared" + i) == 0), Level_Manager.Instance.missionFreeModeLeft);
+            RunUntil(() => PlayerCarComponents.instance.passenger != first, 2f);
+        }
     }
 
     [Fact]
@@ -309,8 +329,8 @@ public class DrivingTests : GameTest
         PlayerPrefs.SetInt(CashKey, 30);
         gm.carHealth = 1;
         Crash(-70f);
-        Engine.Run(1f);
-        Assert.Matches("^00:0[7-9]$", repair.timerTxt.text);
+        Assert.Equal(0f, Throttle(4f));
+        Assert.Matches("^00:0[4-6]$", repair.timerTxt.text);
         Click("Repair_Car_Panel.RepairButton");
         Assert.Equal(("10", "30"), (gm.need_Cash_Panel.needText.text, gm.need_Cash_Panel.haveText.text));
         Click("Need_Cash_Panel.BackButton");
@@ -320,23 +340,25 @@ public class DrivingTests : GameTest
         Assert.True(gm.control_Panel.healthBar[0].enabled && gm.control_Panel.healthBar[1].enabled);
         Assert.False(IsOpen(repair) || repair.isOpen);
 
-        foreach (var way in new[] { "video", "countdown", "skip" })
+        foreach (var way in new[] { "video", "countdown" })
         {
             Engine.Run(5f);
             gm.carHealth = 1;
             Crash(-70f);
             Assert.True(IsOpen(repair));
+            Assert.Matches("^00:(09|10)$", repair.timerTxt.text);
+            Engine.Run(4f);
             if (way == "video") Click("Repair_Car_Panel.WatchAdRepairButton");
-            else if (way == "skip") Click("Repair_Car_Panel.SkipClick");
-            else Engine.Run(10f);
+            else Engine.Run(6f);
             Assert.Equal(way == "video" ? 4 : 0, gm.carHealth);
             Assert.True(!IsOpen(repair) && IsOpen(gm.levelFailedPanel) == (way != "video"));
         }
-        Engine.Run(5f);
+        gm = InCar();
+        gm.carHealth = 1;
         Crash(-70f);
         Do("net off");
         Click("Repair_Car_Panel.WatchAdRepairButton");
-        Assert.True(IsOpen(gm.no_Internet_Panel) && IsOpen(repair));
+        Assert.True(IsOpen(gm.no_Internet_Panel) && IsOpen(gm.repair_Car_Panel));
         Click("Repair_Car_Panel.MainMenuButton");
         Assert.Equal(("Loading", "Splash"), (Engine.ActiveScene, PlayerPrefs.GetString("SceneName")));
     }
@@ -344,19 +366,18 @@ public class DrivingTests : GameTest
     [Fact]
     public void NeedCashNoticeInTheDrivingScenePaysAVideoOrSendsOfflinePlayersAway()
     {
-        var gm = InCar();
         foreach (bool online in new[] { true, false })
         {
+            var gm = InCar();
             PlayerPrefs.SetInt(CashKey, 10);
-            Engine.Run(5f);
             gm.carHealth = 1;
             Crash(-70f);
             Click("Repair_Car_Panel.RepairButton");
-            Click("Repair_Car_Panel.SkipClick");
             Do(online ? "net on" : "net off");
             Click("Need_Cash_Panel.WatchVideoNeedCoins");
-            Assert.Equal(online ? 110 : 10, Cash);
-            Assert.False(IsOpen(gm.need_Cash_Panel));
+            Assert.Equal((online ? 110 : 10, 0), (Cash, gm.carHealth));
+            Assert.False(IsOpen(gm.need_Cash_Panel) || gm.need_Cash_Panel.isOpen);
+            Assert.True(IsOpen(gm.repair_Car_Panel));
             Assert.Equal(!online, IsOpen(gm.no_Internet_Panel));
         }
     }
@@ -366,8 +387,7 @@ public class DrivingTests : GameTest
     {
         var gm = InCar();
         var fuel = gm.fuel_Panel;
-        Place(-20f);
-        Click("Control_Panel.Reverse");
+        Place(-20f, 180f);
         DriveTo(-30f);
         Assert.True(IsOpen(fuel) && fuel.isOpen && !gm.RCCV3.engineRunning);
         gm.RCCV3.fuelTank = 35f;
@@ -403,6 +423,20 @@ public class DrivingTests : GameTest
         Engine.Run(20f);
         Click("Fuel_Panel.CloseButton");
         Assert.False(gm.RCCV3.engineRunning);
+
+        gm = InCar();
+        fuel = gm.fuel_Panel;
+        gm.RCCV3.fuelTank = 0.01f;
+        Do("axis Vertical 1");
+        RunUntil(() => IsOpen(fuel) && fuel.isOpen, 2f);
+        Do("axis Vertical 0");
+        Assert.Equal(new[] { false, true, true, true, false }, new[] { fuel.purchaseBt, fuel.videoBt, fuel.restartBt, fuel.homeBt, fuel.cancleBt }.Select(b => b.activeSelf));
+        Click("Fuel_Panel.WatchAd");
+        Assert.True(gm.RCCV3.fuelTank == 40f && gm.RCCV3.engineRunning && !IsOpen(fuel));
+        gm.RCCV3.fuelTank = 0f;
+        RunUntil(() => IsOpen(fuel), 2f);
+        Click("Fuel_Panel.RestartButton");
+        Assert.Equal("Loading", Engine.ActiveScene);
     }
 
     [Fact]
