@@ -58,14 +58,14 @@ public class Control_Panel : MonoBehaviour
     private System.TimeSpan timeSpan;
 
     /// <summary>
-    /// Runs on every enable, so the character and taxi icons follow whatever mission and car are
-    /// stored in PlayerPrefs at that moment; an index past the end of either texture array throws
-    /// here.
+    /// Runs on every enable, so the character and taxi icons follow the mission (the selected one in
+    /// career, the drawn one in free mode) and car at that moment; an index past the end of either
+    /// texture array throws here.
     /// </summary>
     void OnEnable()
     {
         minimap.SetActive(true);
-        int _missionSelected = PlayerPrefs.GetInt("MissionSelected");
+        int _missionSelected = PlayerPrefs.GetInt("Mode") == 0 ? PlayerPrefs.GetInt("MissionSelected") : Level_Manager.Instance.randomFreeModeMission;
 
         characterIcon.texture = characterTex[Level_Manager.Instance.missions[_missionSelected].character_No];
         playerTaxiMinimapIcon.sprite = taxiTex[PlayerPrefs.GetInt("SelectedCar")];

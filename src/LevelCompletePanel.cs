@@ -211,6 +211,7 @@ public class LevelCompletePanel : MonoBehaviour
         else
         {
             Level_Manager.Instance.GetFreeModeMission();
+            Game_Manager.instance.control_Panel.characterIcon.texture = Game_Manager.instance.control_Panel.characterTex[Level_Manager.Instance.missions[Level_Manager.Instance.randomFreeModeMission].character_No];
 
             PassengerHandler.instance.createPassenger = true;
 

@@ -40,6 +40,8 @@ public class MissionSuccess_Panel : MonoBehaviour {
 		}
 		else
 		{
+			// Free mode stays in this scene, so the last mission's dancer is hidden first.
+			animators[passengerNo].gameObject.SetActive(false);
 			passengerNo = Level_Manager.Instance.missions[Level_Manager.Instance.randomFreeModeMission].character_No;
 			fireWorksTimer = 1;
 		}

@@ -42,6 +42,9 @@ public class PassengerHandler : MonoBehaviour {
 		// Only one passenger exists at a time; totalPassenger 0 gates spawning.
 		if (createPassenger == true && DriveVehicle.instance.inCar == true && passangersPrefabs.Length != 0 && totalPassenger == 0)
 		{
+			// Free mode's Next draws a new mission in this scene, so its character is read again here.
+			if (PlayerPrefs.GetInt("Mode") != 0)
+				passengerNo = Level_Manager.Instance.missions [Level_Manager.Instance.randomFreeModeMission].character_No;
 			CreateAIPassenger (passangersPrefabs[passengerNo]);
 			createPassenger = false;
 		}

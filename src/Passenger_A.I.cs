@@ -46,6 +46,7 @@ public class PassengerAI : MonoBehaviour {
 	private Transform passengerDoor;
 	private Transform passengerSitPoint;
 	public bool isCoroutineRunning;
+	private bool seated;
 
 	void Start ()
 	{
@@ -183,8 +184,13 @@ public class PassengerAI : MonoBehaviour {
 		case PassengerCarStatus.Sit:
 			if (m_Animator.GetCurrentAnimatorStateInfo (0).normalizedTime >= 1f)
 			{
-				// Control returns to the driver while the passenger rides.
-				Game_Manager.instance.RCCV3.canControl = true;
+				// Control returns to the driver once, when the passenger sits, so a lock set during
+				// the ride holds until its own panel lifts it.
+				if (!seated)
+				{
+					seated = true;
+					Game_Manager.instance.RCCV3.canControl = true;
+				}
 				// Simple mode exits only inside the drop zone; touch mode exits whenever the
 				// player is not driving.
 				if (GameControl.manager.controlMode == ControlMode.simple && insideDropZone

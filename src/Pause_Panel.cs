@@ -53,6 +53,7 @@ public class Pause_Panel : MonoBehaviour {
     {
         ClickSound();
         Time.timeScale = 1;  //normal game
+        CancelInvoke("PauseGame");  // a resume within the pause button's second cancels its pending pause
 		// Resume restores running mode together with the time scale so the car can be driven
 		// again.
 		Game_Manager.instance.playerMode = Game_Manager.GameMode.running;

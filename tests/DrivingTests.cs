@@ -252,20 +252,26 @@ public class DrivingTests : GameTest
         PlayerPrefs.SetInt("FreeModeMissionCleared1", 1);
         var gm = InCar(0, 0, 1);
         RunUntil(() => PlayerCarComponents.instance.passenger != null, 2f);
+        var dancers = gm.missionSuccess_Panel.animators;
         foreach (int left in new[] { 5, 8 })
         {
+            int character = Level_Manager.Instance.missions[Level_Manager.Instance.randomFreeModeMission].character_No;
             var first = PlayerCarComponents.instance.passenger;
+            Assert.Equal(PassengerHandler.instance.passangersPrefabs[character].name + "(Clone)", first.name);
+            Assert.Same(gm.control_Panel.characterTex[character], gm.control_Panel.characterIcon.texture);
             gm.RCCV3.canControl = false;
             gm.missionSuccess_Panel.OnMissionSuccess();
             Engine.Run(1.1f);
             Click("MissionSuccess_Panel.CollectButton");
             Engine.Run(2.1f);
+            Assert.Equal(new[] { dancers[character] }, dancers.Where(d => d.gameObject.activeSelf));
             Click("LevelCompletePanel.NextButton");
             Assert.True(gm.RCCV3.canControl && !IsOpen(gm.levelCompletePanel) && Engine.ActiveScene == "PlayArea");
             Assert.Equal(left, Level_Manager.Instance.missionFreeModeLeft.Count);
             Assert.Equal(Enumerable.Range(0, 8).Where(i => PlayerPrefs.GetInt("FreeModeMissionCleared" + i) == 0), Level_Manager.Instance.missionFreeModeLeft);
             RunUntil(() => PlayerCarComponents.instance.passenger != first, 2f);
         }
+        Assert.Equal(PassengerHandler.instance.passangersPrefabs[Level_Manager.Instance.missions[Level_Manager.Instance.randomFreeModeMission].character_No].name + "(Clone)", PlayerCarComponents.instance.passenger.name);
     }
 
     [Fact]
@@ -327,6 +333,8 @@ public class DrivingTests : GameTest
         var gm = InCar();
         var repair = gm.repair_Car_Panel;
         PlayerPrefs.SetInt(CashKey, 30);
+        DriveTo(50f);
+        RunUntil(() => PassengerHandler.instance.dropZone != null && gm.RCCV3.canControl, 15f);
         gm.carHealth = 1;
         Crash(-70f);
         Assert.Equal(0f, Throttle(4f));
@@ -463,6 +471,10 @@ public class DrivingTests : GameTest
         Click("Pause_Panel.ResumeButton");
         Engine.Run(0.5f);
         Assert.True(Time.timeScale == 1f && gm.playerMode == Game_Manager.GameMode.running && gm.car.transform.position != frozen);
+        Click("Control_Panel.PauseButton");
+        Click("Pause_Panel.ResumeButton");
+        Engine.Run(1.5f);
+        Assert.Equal(1f, Time.timeScale);
         Click("Control_Panel.PauseButton");
         Click("Pause_Panel.MainMenuButton");
         Assert.Equal(("Loading", "Splash", 1, 1f), (Engine.ActiveScene, PlayerPrefs.GetString("SceneName"), PlayerPrefs.GetInt("RateClick"), Time.timeScale));
