@@ -33,7 +33,6 @@ public class PassengerHandler : MonoBehaviour {
 		else // else the mode is free mode
 		{
 			Level_Manager.Instance.GetFreeModeMission ();
-			passengerNo = Level_Manager.Instance.missions [Level_Manager.Instance.randomFreeModeMission].character_No;
 		}
 	}
 
@@ -42,7 +41,7 @@ public class PassengerHandler : MonoBehaviour {
 		// Only one passenger exists at a time; totalPassenger 0 gates spawning.
 		if (createPassenger == true && DriveVehicle.instance.inCar == true && passangersPrefabs.Length != 0 && totalPassenger == 0)
 		{
-			// Free mode's Next draws a new mission in this scene, so its character is read again here.
+			// Free mode's character is read here, at each creation, as Next draws a new mission in this scene.
 			if (PlayerPrefs.GetInt("Mode") != 0)
 				passengerNo = Level_Manager.Instance.missions [Level_Manager.Instance.randomFreeModeMission].character_No;
 			CreateAIPassenger (passangersPrefabs[passengerNo]);
