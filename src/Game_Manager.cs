@@ -161,7 +161,10 @@ public class Game_Manager : MonoBehaviour
             BGSound.Instance.bgStop();
         }
 
-        GoogleMobileAdsDemoScript.Instance.LogScreen("PlayArea");
+        if (GoogleMobileAdsDemoScript.Instance != null)
+        {
+            GoogleMobileAdsDemoScript.Instance.LogScreen("PlayArea");
+        }
     }
 
     public void HowtoPlayOpen()

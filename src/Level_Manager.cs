@@ -38,12 +38,13 @@ public class Level_Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns a start index in 0–9 taken from the locations whose saved flag is 0. When no flag is
-    /// 0, all ten are reset and become available.
+    /// Returns a start index in 0–9 taken from the locations whose saved flag is 0, and sets its flag
+    /// to 1. When no flag is 0, all ten are reset and become available.
     /// </summary>
     public int AddNewPositions()
     {
         int r;
+        playerLocations.Clear();
 
         for (int i = 0; i < 10; i++)
         {
@@ -62,8 +63,8 @@ public class Level_Manager : MonoBehaviour
             }
         }
 
-        r = Random.Range(0, playerLocations.Count - 1);
-        PlayerPrefs.SetInt("PlayerLocations_" + playerLocations[r], 0);
+        r = Random.Range(0, playerLocations.Count);
+        PlayerPrefs.SetInt("PlayerLocations_" + playerLocations[r], 1);
         return playerLocations[r];
     }
 

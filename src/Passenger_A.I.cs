@@ -211,9 +211,9 @@ public class PassengerAI : MonoBehaviour {
 					transform.localRotation = passengerSitPoint.localRotation;
 				}
 
-				// The rigidbody is removed during the ride and rebuilt with fixed values inside
-				// the drop zone.
-				if (!insideDropZone)
+				// The rigidbody is removed during the ride and rebuilt with fixed values once the
+				// passenger starts to get out.
+				if (passengerCarStatus == PassengerCarStatus.Sit)
 				{
 					if (characterComponents.myRigidbody != null)
 					{
