@@ -37,11 +37,14 @@ public class Brake_Panel : MonoBehaviour
         for (int i = 0; i < 2; i++)
         {
             costText[i].text = CC_Script.brakeCost[i].ToString();
-            // The check mark is shown only when cash covers the cost; nothing here hides it again,
-            // so a mark left on from earlier stays visible.
+            // The check mark is shown only when cash covers the cost.
             if(CC_Script.brakeCost[i] <= PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash"))
             {
                 rightImages[i].SetActive(true);
+            }
+            else
+            {
+                rightImages[i].SetActive(false);
             }
         }
 

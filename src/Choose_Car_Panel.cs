@@ -231,9 +231,8 @@ public class Choose_Car_Panel : MonoBehaviour
         // CarSelectClick.
         PlayerPrefs.SetInt("PlayerCar", currentCar);
         var pos = car[currentCar].transform.localPosition;
-        // The y offset is added each time a car is shown, so repeated visits raise it by a further
-        // 0.1 every time.
-        pos.y += 0.1f;
+        // Each car is shown 0.1 above its place, however often it is shown.
+        pos.y = 0.1f;
         car[currentCar].transform.localPosition = pos;
         car[currentCar].SetActive(true);
     }

@@ -59,6 +59,13 @@ public class Engine_Panel : MonoBehaviour
             buttonText[a].gameObject.SetActive(true);
             buttonText[a].text = "Upgraded";
         }
+        // Unowned levels are locked again, since the panel may last have shown a car owning more.
+        for (int i = a; i < lockImage.Length; i++)
+        {
+            lockImage[i].gameObject.SetActive(true);
+            buttonText[i].gameObject.SetActive(false);
+            buttonText[i].text = "Upgrade";
+        }
         // The first unowned level is shown as buyable and later ones stay locked. When every level
         // is owned, a equals the length and nothing more opens.
         if (a < lockImage.Length)

@@ -15,7 +15,7 @@ public class Select_Mode_Panel : MonoBehaviour
 
         for (int i = 0; i < moreGamesImage.Length; i++)
         {
-            int l = Random.Range(0, moreGamesTex.Count - 1);
+            int l = Random.Range(0, moreGamesTex.Count);
             moreGamesImage[i].texture = moreGamesTex[l];
             moreGamesTex.RemoveAt(l);
             linkNo.Add(moreGamesLink[l]);

@@ -23,7 +23,7 @@ public class Stats_Panel : MonoBehaviour
         totalGameplayTime = PlayerPrefs.GetFloat("Total_Play_Time");
         timeSpan = TimeSpan.FromSeconds(totalGameplayTime);
 
-        hours = timeSpan.Hours;
+        hours = (int)timeSpan.TotalHours;
         minutes = timeSpan.Minutes;
         seconds = timeSpan.Seconds;
 

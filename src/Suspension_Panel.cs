@@ -37,6 +37,10 @@ public class Suspension_Panel : MonoBehaviour
             {
                 rightImages[i].SetActive(true);
             }
+            else
+            {
+                rightImages[i].SetActive(false);
+            }
         }
 
         SSF_Slider.value = PlayerPrefs.GetFloat("Car_" + carNo + "_SSF_Slider");

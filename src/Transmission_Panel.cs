@@ -39,6 +39,7 @@ public class Transmission_Panel : MonoBehaviour {
 			{
 				lockImage[p].SetActive(false);
 				tickImage[p].SetActive(true);
+				costText[p].gameObject.SetActive(true);
 				costText[p].text = "Upgraded";
 			}
 			else
@@ -48,6 +49,14 @@ public class Transmission_Panel : MonoBehaviour {
 				costText [p].gameObject.SetActive (true);
 				break;
 			}
+		}
+
+		// Tiers past the next one to buy are locked again, since the panel may last have shown a
+		// car owning more.
+		for (int q = p + 1; q < lockImage.Length; q++)
+		{
+			lockImage[q].SetActive(true);
+			costText[q].gameObject.SetActive(false);
 		}
 
 		// The cost label is shown only when some tier is still unowned.

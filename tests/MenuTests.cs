@@ -100,6 +100,7 @@ public class MenuTests : GameTest
         Assert.True(garage.buyCarButton.activeSelf && !garage.selectButton.activeSelf && garage.car[4].activeSelf && !garage.car[0].activeSelf);
         Assert.StartsWith("refused", Do("click Choose_Car_Panel.CarSelectClick"));
         Click("Choose_Car_Panel.CarRightClick");
+        Assert.Equal(0.1f, garage.car[0].transform.localPosition.y);
         Click("Choose_Car_Panel.CarRightClick");
         Assert.Equal((1, "5,000 $"), (garage.currentCar, garage.buyCash.text));
 
@@ -156,6 +157,11 @@ public class MenuTests : GameTest
         Click("Engine_Panel.EngineClick", 1);
         Assert.Equal(("300", "700"), (ui.need_Cash_Panel.needText.text, ui.need_Cash_Panel.haveText.text));
         Assert.True(ui.need_Cash_Panel.isOpen);
+
+        PlayerPrefs.SetInt("Car_1Lock", 1);
+        Reopen("CarRightClick", "EngineButton");
+        Assert.Equal("Upgrade", engine.buttonText[0].text);
+        Assert.True(engine.lockImage[1].gameObject.activeSelf && !engine.buttonText[1].gameObject.activeSelf);
     }
 
     [Fact]
@@ -176,6 +182,17 @@ public class MenuTests : GameTest
         Click("Transmission_Panel.UpgradeButton", 2);
         Assert.Equal(("2,500", "500", 0), (ui.need_Cash_Panel.needText.text, ui.need_Cash_Panel.haveText.text, PlayerPrefs.GetInt("Car_0_Transmission_2_Locked")));
         Assert.True(ui.need_Cash_Panel.isOpen);
+
+        var transmission = ui.taxi_Customization_Panel.transmission_Panel;
+        Click("Need_Cash_Panel.BackButton");
+        PlayerPrefs.SetInt(CashKey, 3000);
+        Click("Transmission_Panel.UpgradeButton", 2);
+        PlayerPrefs.SetInt("Car_1Lock", 1);
+        foreach (var (turn, owned) in new[] { ("CarRightClick", false), ("CarLeftClick", true) })
+        {
+            Reopen(turn, "TransmissionButton");
+            Assert.Equal(new[] { !owned, owned }, new[] { transmission.lockImage[2].activeSelf, transmission.costText[2].gameObject.activeSelf });
+        }
     }
 
     [Fact]
