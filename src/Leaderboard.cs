@@ -46,12 +46,12 @@ public class Leaderboard : MonoBehaviour
                 UnlockAchievement(TEST_Achivment_1);
                 PlayerPrefs.SetInt(TEST_Achivment_1, 123);
             }
-            else if ((PlayerPrefs.GetFloat("Taxi_Total_Distance") >= 5) && PlayerPrefs.GetInt(TEST_Achivment_3) == 0)
+            if ((PlayerPrefs.GetFloat("Taxi_Total_Distance") >= 5) && PlayerPrefs.GetInt(TEST_Achivment_3) == 0)
             {
                 UnlockAchievement(TEST_Achivment_3);
                 PlayerPrefs.SetInt(TEST_Achivment_3, 123);
             }
-            else if ((PlayerPrefs.GetFloat("Taxi_Total_Distance") >= 50) && PlayerPrefs.GetInt(TEST_Achivment_6) == 0)
+            if ((PlayerPrefs.GetFloat("Taxi_Total_Distance") >= 50) && PlayerPrefs.GetInt(TEST_Achivment_6) == 0)
             {
                 UnlockAchievement(TEST_Achivment_6);
                 PlayerPrefs.SetInt(TEST_Achivment_6, 123);
@@ -87,12 +87,12 @@ public class Leaderboard : MonoBehaviour
             UnlockAchievement(TEST_Achivment_1);
             PlayerPrefs.SetInt(TEST_Achivment_1, 123);
         }
-        else if ((PlayerPrefs.GetFloat("Taxi_Total_Distance") >= 5) && PlayerPrefs.GetInt(TEST_Achivment_3) == 0)
+        if ((PlayerPrefs.GetFloat("Taxi_Total_Distance") >= 5) && PlayerPrefs.GetInt(TEST_Achivment_3) == 0)
         {
             UnlockAchievement(TEST_Achivment_3);
             PlayerPrefs.SetInt(TEST_Achivment_3, 123);
         }
-        else if ((PlayerPrefs.GetFloat("Taxi_Total_Distance") >= 50) && PlayerPrefs.GetInt(TEST_Achivment_6) == 0)
+        if ((PlayerPrefs.GetFloat("Taxi_Total_Distance") >= 50) && PlayerPrefs.GetInt(TEST_Achivment_6) == 0)
         {
             UnlockAchievement(TEST_Achivment_6);
             PlayerPrefs.SetInt(TEST_Achivment_6, 123);
@@ -109,7 +109,7 @@ public class Leaderboard : MonoBehaviour
     {
         Social.ReportScore((long)PlayerPrefs.GetFloat("Taxi_Total_Distance"), LeaderboardDistance, (success) => { });
         Social.ReportScore((long)PlayerPrefs.GetInt("Total_XP"), LeaderboardXP, (success) => { });
-        Social.ReportScore((long)TimeSpan.FromSeconds(PlayerPrefs.GetFloat("Total_Play_Time")).Hours, LeaderboardPlayTime, (success) => { });
+        Social.ReportScore((long)TimeSpan.FromSeconds(PlayerPrefs.GetFloat("Total_Play_Time")).TotalHours, LeaderboardPlayTime, (success) => { });
     }
 
     public void ShowAchievements()

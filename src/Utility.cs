@@ -124,7 +124,7 @@ public class Utility : Singleton<Utility>
         // ReadPixels needs the finished frame, so it waits for the end of the frame.
         yield return new WaitForEndOfFrame();
 
-        Texture2D image = new Texture2D(Screen.width / 2, Screen.height / 2, TextureFormat.RGB24, false);
+        Texture2D image = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         image.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         image.Apply();
 

@@ -13,13 +13,12 @@ public static class MyExtension
     /// <returns></returns>
     public static string ToPascalCase(this string str)
     {
-        string[] words = str.Split(' ');
+        // Empty words, from an empty string or two spaces in a row, are skipped.
+        string[] words = str.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         string output = "";
         foreach (string word in words)
         {
-            // Every word gets a trailing space. An empty word, from an empty string or two spaces
-            // in a row, throws on index 0.
-            output += word.ToCharArray()[0].ToString().ToUpper() + word.Substring(1) + " ";
+            output += word.ToCharArray()[0].ToString().ToUpper() + word.Substring(1);
         }
 
         return output;

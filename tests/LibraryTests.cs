@@ -27,7 +27,7 @@ public class LibraryTests : GameTest
 
         var image = new Texture2D(1, 1);
         Assert.True(image.LoadImage(png));
-        Assert.Equal((640, 360), (image.width, image.height));
+        Assert.Equal((1280, 720), (image.width, image.height));
         Assert.Equal((1280, 720), (sprite.texture.width, sprite.texture.height));
 
         string random = Utility.Instance.GetRandomStringOfSize(12);
@@ -42,7 +42,7 @@ public class LibraryTests : GameTest
     public void ExtensionsFormatRoundPickParseAndAnimatePanels()
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        Assert.Equal("Hello Big World ", "hello big world".ToPascalCase());
+        Assert.Equal(("HelloBigWorld", "", "TwoSpaces"), ("hello big world".ToPascalCase(), "".ToPascalCase(), "two  spaces".ToPascalCase()));
         Assert.Equal("1,234,567", 1234567.ConvertToCommaSeparatedValue());
         Assert.Equal("0", 0.ConvertToCommaSeparatedValue());
         Assert.Equal(new[] { 20f, 40f, 250f }, new[] { 25f.RoundToTen(), 35f.RoundToTen(), 246f.RoundToTen() });
@@ -61,8 +61,6 @@ public class LibraryTests : GameTest
     public void BadInputThrowsAsDocumented()
     {
         Assert.Throws<FormatException>(() => Utility.Instance.Base64Decode("not base64!"));
-        Assert.Throws<IndexOutOfRangeException>(() => "".ToPascalCase());
-        Assert.Throws<IndexOutOfRangeException>(() => "two  spaces".ToPascalCase());
         Assert.Throws<ArgumentOutOfRangeException>(() => new List<string>().GetRandomObject());
         Assert.Throws<ArgumentException>(() => "Sideways".ToEnum<TouchPhase>());
     }

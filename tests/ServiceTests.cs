@@ -133,7 +133,7 @@ public class ServiceTests : GameTest
         PlayerPrefs.SetInt("Total_XP", 340);
         PlayerPrefs.SetFloat("Total_Play_Time", 7300f);
         string prefs = Path.GetTempFileName();
-        foreach (var (online, achievement) in new[] { (true, "1"), (true, "3"), (true, "6"), (true, null), (false, null) })
+        foreach (var (online, achievements) in new[] { (true, new[] { "1", "3", "6" }), (true, new string[0]), (false, new string[0]) })
         {
             Engine.SavePrefs(prefs);
             Restart();
@@ -143,7 +143,7 @@ public class ServiceTests : GameTest
             Engine.Run(1.1f);
             Assert.Contains(online ? "[social] signed in" : "[social] sign-in failed: offline", Engine.Log);
             var unlocked = Engine.Log.Where(l => l.StartsWith("[social] achievement")).ToArray();
-            Assert.Equal(achievement == null ? new string[0] : new[] { "[social] achievement YOUR_ACHIEVEMENT_" + achievement + "_ID 100%" }, unlocked);
+            Assert.Equal(achievements.Select(a => "[social] achievement YOUR_ACHIEVEMENT_" + a + "_ID 100%"), unlocked);
         }
         File.Delete(prefs);
         Click("Header.LeaderboardButton");
@@ -153,12 +153,12 @@ public class ServiceTests : GameTest
         Restart();
         PlayerPrefs.SetFloat("Taxi_Total_Distance", 60f);
         PlayerPrefs.SetInt("Total_XP", 340);
-        PlayerPrefs.SetFloat("Total_Play_Time", 7300f);
+        PlayerPrefs.SetFloat("Total_Play_Time", 93600f);
         Load("Splash");
         Engine.Run(1.1f);
         Click("Header.LeaderboardButton");
         Click("Splash_Panel.AchievementsButton");
-        foreach (var line in new[] { "score 60 to YOUR_LEADERBOARD_DISTANCE_ID", "score 340 to YOUR_LEADERBOARD_XP_ID", "score 2 to YOUR_LEADERBOARD_PLAYTIME_ID", "leaderboards shown", "achievements shown" })
+        foreach (var line in new[] { "score 60 to YOUR_LEADERBOARD_DISTANCE_ID", "score 340 to YOUR_LEADERBOARD_XP_ID", "score 26 to YOUR_LEADERBOARD_PLAYTIME_ID", "leaderboards shown", "achievements shown" })
             Assert.Contains("[social] " + line, Engine.Log);
     }
 }
