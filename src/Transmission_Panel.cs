@@ -93,6 +93,11 @@ public class Transmission_Panel : MonoBehaviour {
 			{
 				PlayerPrefs.SetInt ("Car_" + carNo + "_Transmission_" + n + "_Locked", 1);
 				lockImage [n].SetActive (false);
+				// The bought tier becomes the chosen one, so only its tick stays.
+				for(int j = 0;j < tickImage.Length;j++)
+				{
+					tickImage[j].SetActive(false);
+				}
 				tickImage [n].SetActive (true);
 				costText [n].text = "Upgraded";
 				PlayerPrefs.SetInt ("Taxi_Simulator_Total_Cash", PlayerPrefs.GetInt ("Taxi_Simulator_Total_Cash") - CC_Script.transmissionCost [n]);
