@@ -132,8 +132,8 @@ public class Pause_Panel : MonoBehaviour {
     }
 
     /// <summary>
-    /// Toggles between Sound 1 (off) and 0 (on); BGSound.Instance is used without a null check
-    /// here.
+    /// Toggles between Sound 1 (off) and 0 (on); the play-area music follows when there is a
+    /// background sound object.
     /// </summary>
     public void SoundButtonClick()
     {
@@ -141,14 +141,16 @@ public class Pause_Panel : MonoBehaviour {
         {           
             sound.texture = soundTexture[0]; 
             PlayerPrefs.SetInt("Sound", 0); 
-            BGSound.Instance.playAreaPlay();
+            if (BGSound.Instance != null)
+                BGSound.Instance.playAreaPlay();
             GoogleMobileAdsDemoScript.Instance.LogEvent("Button_Clicked", "SOUND_ON", "Pause_Panel");
         }
         else
         {
             sound.texture = soundTexture[1];
             PlayerPrefs.SetInt("Sound", 1);
-            BGSound.Instance.playAreaStop();
+            if (BGSound.Instance != null)
+                BGSound.Instance.playAreaStop();
             GoogleMobileAdsDemoScript.Instance.LogEvent("Button_Clicked", "SOUND_OFF", "Pause_Panel");
         }
     }
