@@ -283,8 +283,8 @@ public class Brake_Panel : MonoBehaviour
         else
         {
             // Shortfall example: cost 500 with 120 cash gives "380".
-            var temperNeedVariable = CC_Script.brakeCost[n] - PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash");
-            UI_Manager.instance.need_Cash_Panel.needText.text = temperNeedVariable.ToString("#,#");
+            int need = CC_Script.brakeCost[n] - PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash");
+            UI_Manager.instance.need_Cash_Panel.needText.text = need.ToString("#,#");
             // "#,#" prints an empty string for zero, so zero or negative cash is printed with
             // plain ToString.
             if (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash") > 0)

@@ -148,8 +148,7 @@ public class Choose_Car_Panel : MonoBehaviour
         }
         else
         {
-            var newTemperVariableForNeed = carCoins[currentCar] - PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash");
-            UI_Manager.instance.need_Cash_Panel.needText.text = newTemperVariableForNeed.ToString("#,#");
+            UI_Manager.instance.need_Cash_Panel.needText.text = (currentCarCost - PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash")).ToString("#,#");
             if (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash") > 0)
             {
                 UI_Manager.instance.need_Cash_Panel.haveText.text = PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash").ToString("#,#");

@@ -102,8 +102,8 @@ public class Color_Panel : MonoBehaviour
             {
                 // Shortfall shown to the player. Cash 150 gives 70, and it is at least 1 here
                 // because cash is below 220.
-                int temp2 = 220 - PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash");
-                UI_Manager.instance.need_Cash_Panel.needText.text = temp2.ToString("#,#");
+                int need = 220 - PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash");
+                UI_Manager.instance.need_Cash_Panel.needText.text = need.ToString("#,#");
 
                 // Zero or below uses the plain format for the same empty-string reason.
                 if (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash") > 0)

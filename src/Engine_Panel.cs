@@ -110,9 +110,9 @@ public class Engine_Panel : MonoBehaviour
             {
                 // This is the shortfall, always positive here. For example, a cost of 5000 with
                 // 1200 cash shows "3,800".
-                int index = CC_Script.engineCost[n] - PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash");
+                int need = CC_Script.engineCost[n] - PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash");
 
-                UI_Manager.instance.need_Cash_Panel.needText.text = index.ToString("#,#");
+                UI_Manager.instance.need_Cash_Panel.needText.text = need.ToString("#,#");
 
                 // The "#,#" format prints zero as an empty string, so zero or less uses plain
                 // ToString.

@@ -25,9 +25,9 @@ public class Need_Cash_Mode_Panel : MonoBehaviour
     /// </summary>
     public void NeedCoinsUpdate()
     {
-        int x = ((UI_Manager.instance.choose_Car_Panel.carCoins[UI_Manager.instance.choose_Car_Panel.currentCar]) - (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash")));
+        int need = UI_Manager.instance.choose_Car_Panel.carCoins[UI_Manager.instance.choose_Car_Panel.currentCar] - PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash");
 
-        needText.text = x.ToString("#,#");
+        needText.text = need.ToString("#,#");
         // The "#,#" format prints zero as an empty string, so totals of zero or less use plain
         // ToString.
         if (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash") > 0)

@@ -23,9 +23,9 @@ public class Need_Cash_Panel : MonoBehaviour
     /// </summary>
     public void NeedCoinsUpdate()
     {
-        int x = ((UI_Manager.instance.choose_Car_Panel.carCoins[UI_Manager.instance.choose_Car_Panel.currentCar]) - (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash")));
+        int need = UI_Manager.instance.choose_Car_Panel.carCoins[UI_Manager.instance.choose_Car_Panel.currentCar] - PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash");
 
-        needText.text = x.ToString("#,#");
+        needText.text = need.ToString("#,#");
         // "#,#" renders zero as an empty string, hence the plain ToString fallback.
         if (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash") > 0)
         {

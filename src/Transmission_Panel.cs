@@ -129,8 +129,8 @@ public class Transmission_Panel : MonoBehaviour {
 			}
 			else
 			{
-				int price = CC_Script.transmissionCost [n] - PlayerPrefs.GetInt ("Taxi_Simulator_Total_Cash");
-				UI_Manager.instance.need_Cash_Panel.needText.text = price.ToString ("#,#");
+				int need = CC_Script.transmissionCost [n] - PlayerPrefs.GetInt ("Taxi_Simulator_Total_Cash");
+				UI_Manager.instance.need_Cash_Panel.needText.text = need.ToString ("#,#");
 
 				// The "#,#" format writes nothing for zero, so zero or less is printed plainly.
 				if (PlayerPrefs.GetInt ("Taxi_Simulator_Total_Cash") > 0)
