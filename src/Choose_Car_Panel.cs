@@ -208,8 +208,7 @@ public class Choose_Car_Panel : MonoBehaviour
         // bought.
         for (int i = 1; i < car.Length; i++)
         {
-            var temp = PlayerPrefs.GetInt("Car_" + i + "Lock");
-            if (temp.Equals(1))
+            if (PlayerPrefs.GetInt("Car_" + i + "Lock").Equals(1))
             {
                 unlockAllCars.SetActive(false);
             }

@@ -55,9 +55,9 @@ public class Color_Panel : MonoBehaviour
         // A bought colour is applied again without charge.
         if (PlayerPrefs.GetInt("TaxiColor_" + UI_Manager.instance.choose_Car_Panel.currentCar + "_" + colorNo) == 1)
         {
-            for(int temp=0; temp < priceObj.Length; temp++)
+            for(int tColor = 0; tColor < priceObj.Length; tColor++)
             {
-                tickObj[temp].SetActive(false);
+                tickObj[tColor].SetActive(false);
             }
 
             UI_Manager.instance.carCustomizationScript.bodyColorMaterial.color = HexToColor(hexColor[colorNo]);
@@ -78,9 +78,9 @@ public class Color_Panel : MonoBehaviour
                 UI_Manager.instance.carCustomizationScript.bodyColorMaterial.color = HexToColor(hexColor[colorNo]);
                 UI_Manager.instance.carCustomizationScript.bodyColorMaterial.SetColor("_EmissionColor", HexToColor(hexColor[colorNo]));
 
-                for (int temp = 0; temp < priceObj.Length; temp++)
+                for (int tColor = 0; tColor < priceObj.Length; tColor++)
                 {
-                    tickObj[temp].SetActive(false);
+                    tickObj[tColor].SetActive(false);
                 }
 
                 priceObj[colorNo].SetActive(false);

@@ -47,39 +47,39 @@ public class Daily_Reward_Panel : MonoBehaviour
         }
         else if (PlayerPrefs.GetString("DailyReward") != "")
         {
-            DateTime rToday = DateTime.Parse(PlayerPrefs.GetString("DailyReward"));
-            TimeSpan rTimeSpan = DateTime.UtcNow - rToday;
+            DateTime cycleStart = DateTime.Parse(PlayerPrefs.GetString("DailyReward"));
+            TimeSpan elapsed = DateTime.UtcNow - cycleStart;
 
             // After 7 or more whole days the cycle restarts with all claims cleared. The re-read
             // makes Days count from the saved start, which gives 0.
-            if (rTimeSpan.Days >= 7)
+            if (elapsed.Days >= 7)
             {
                 for (int i = 0; i < 7; i++)
                 {
                     PlayerPrefs.DeleteKey("DailyReward_" + i);
                 }
                 PlayerPrefs.SetString("DailyReward", DateTime.UtcNow.ToString());
-                rToday = DateTime.Parse(PlayerPrefs.GetString("DailyReward"));
-                rTimeSpan = DateTime.UtcNow - rToday;
+                cycleStart = DateTime.Parse(PlayerPrefs.GetString("DailyReward"));
+                elapsed = DateTime.UtcNow - cycleStart;
             }
 
             // Days is whole days elapsed, so 2.5 days makes day 2 today and days 0 and 1 past. If
             // today is already claimed, no branch matches and its button stays hidden.
             for (int i = 0; i < 7; i++)
             {
-                if (PlayerPrefs.GetInt("DailyReward_" + i) != 1 && rTimeSpan.Days == i)
+                if (PlayerPrefs.GetInt("DailyReward_" + i) != 1 && elapsed.Days == i)
                 {
                     MyExtension.Open(this);
                     isOpen = true;
                     claimImage[i].texture = claimTexture[1];
                     claimImage[i].enabled = true;
                 }
-                else if (rTimeSpan.Days > i && PlayerPrefs.GetInt("DailyReward_" + i) != 1)
+                else if (elapsed.Days > i && PlayerPrefs.GetInt("DailyReward_" + i) != 1)
                 {
                     claimImage[i].texture = claimTexture[2];
                     claimImage[i].enabled = true;
                 }
-                else if (rTimeSpan.Days > i)
+                else if (elapsed.Days > i)
                 {
                     claimImage[i].enabled = true;
                 }

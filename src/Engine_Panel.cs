@@ -48,30 +48,30 @@ public class Engine_Panel : MonoBehaviour
             EnginePowerSlider[i].fillAmount = (float)CC_Script.enginePower[i] / (float)CC_Script.engineMaxPower;
             EngineCost[i].text = "Upgrade " + CC_Script.engineCost[i].ToString();
         }
-        int a;
+        int owned;
         // Owned levels form an unbroken run from level 0, so the walk stops at the first unowned
         // one. Missing keys read as 0.
-        for (a = 0; a < lockImage.Length; a++)
+        for (owned = 0; owned < lockImage.Length; owned++)
         {
-            if (PlayerPrefs.GetInt("Car_" + carNo + "_Engine_" + a + "_Locked") != 1)
+            if (PlayerPrefs.GetInt("Car_" + carNo + "_Engine_" + owned + "_Locked") != 1)
                 break;
-            lockImage[a].gameObject.SetActive(false);
-            buttonText[a].gameObject.SetActive(true);
-            buttonText[a].text = "Upgraded";
+            lockImage[owned].gameObject.SetActive(false);
+            buttonText[owned].gameObject.SetActive(true);
+            buttonText[owned].text = "Upgraded";
         }
         // Unowned levels are locked again, since the panel may last have shown a car owning more.
-        for (int i = a; i < lockImage.Length; i++)
+        for (int i = owned; i < lockImage.Length; i++)
         {
             lockImage[i].gameObject.SetActive(true);
             buttonText[i].gameObject.SetActive(false);
             buttonText[i].text = "Upgrade";
         }
         // The first unowned level is shown as buyable and later ones stay locked. When every level
-        // is owned, a equals the length and nothing more opens.
-        if (a < lockImage.Length)
+        // is owned, owned equals the length and nothing more opens.
+        if (owned < lockImage.Length)
         {
-            lockImage[a].gameObject.SetActive(false);
-            buttonText[a].gameObject.SetActive(true);
+            lockImage[owned].gameObject.SetActive(false);
+            buttonText[owned].gameObject.SetActive(true);
         }
     }
 

@@ -61,14 +61,14 @@ public class Free_Cash_Panel : MonoBehaviour
     /// </summary>
     bool CheckPackageAppIsPresent(string package)
     {
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
-        AndroidJavaObject launchIntent = packageManager.Call<AndroidJavaObject>("getInstalledPackages", 0);
-        int j = launchIntent.Call<int>("size");
-        for (int i = 0; i < j; i++)
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
+        AndroidJavaObject installedPackages = packageManager.Call<AndroidJavaObject>("getInstalledPackages", 0);
+        int count = installedPackages.Call<int>("size");
+        for (int i = 0; i < count; i++)
         {
-            string packageName = launchIntent.Call<AndroidJavaObject>("get", i).Get<string>("packageName");
+            string packageName = installedPackages.Call<AndroidJavaObject>("get", i).Get<string>("packageName");
             // Exact name match, returning on the first hit.
             if (packageName.CompareTo(package) == 0)
             {

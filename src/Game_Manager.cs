@@ -89,7 +89,7 @@ public class Game_Manager : MonoBehaviour
     Vector3 cloudsPos;
     Vector3 domePos;
 
-    int r;
+    int startIndex;
     /// <summary>
     /// Picks a start index from Level_Manager and reuses it for the car spawn, player spawn and
     /// billboard arrays. Each array needs an entry at every index AddNewPositions can return.
@@ -99,27 +99,27 @@ public class Game_Manager : MonoBehaviour
         instance = this;
         playerMode = GameMode.running;
 
-        r = Level_Manager.Instance.AddNewPositions();
+        startIndex = Level_Manager.Instance.AddNewPositions();
 
         // Index 6 turns on billboards 6 and 5. Index 5 turns on none by itself. Every other index
         // turns on only its own billboard.
-        if (r.Equals(6))
+        if (startIndex.Equals(6))
         {
-            admixAds[r].SetActive(true);
-            admixAds[r - 1].SetActive(true);
+            admixAds[startIndex].SetActive(true);
+            admixAds[startIndex - 1].SetActive(true);
         }
-        else if(r != 5){
-            admixAds[r].SetActive(true);
+        else if(startIndex != 5){
+            admixAds[startIndex].SetActive(true);
         }
         
         //taking i.e. instantiating the car on selected mission.
-        car = Instantiate(Resources.Load("Taxi/Taxi_" + PlayerPrefs.GetInt("SelectedCar")), carSpawningLocations[r].transform.position, carSpawningLocations[r].transform.rotation) as GameObject;
+        car = Instantiate(Resources.Load("Taxi/Taxi_" + PlayerPrefs.GetInt("SelectedCar")), carSpawningLocations[startIndex].transform.position, carSpawningLocations[startIndex].transform.rotation) as GameObject;
         RCCV3 = car.GetComponent<RCC_CarControllerV3>();
 
         player_Camera.SetActive(true);
 
         //taking i.e. instantiating the player on selected mission.
-        player = Instantiate(Resources.Load("Player"), playerSpawningLocations[r].transform.position, playerSpawningLocations[r].transform.rotation) as GameObject;
+        player = Instantiate(Resources.Load("Player"), playerSpawningLocations[startIndex].transform.position, playerSpawningLocations[startIndex].transform.rotation) as GameObject;
         // Looks the camera up by object name, so it only connects if an object called "RCCCamera"
         // is active in the scene.
         player.GetComponent<Player>().rcc_Camera = GameObject.Find("RCCCamera");

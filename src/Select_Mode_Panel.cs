@@ -15,11 +15,11 @@ public class Select_Mode_Panel : MonoBehaviour
 
         for (int i = 0; i < moreGamesImage.Length; i++)
         {
-            int l = Random.Range(0, moreGamesTex.Count);
-            moreGamesImage[i].texture = moreGamesTex[l];
-            moreGamesTex.RemoveAt(l);
-            linkNo.Add(moreGamesLink[l]);
-            moreGamesLink.RemoveAt(l);
+            int index = Random.Range(0, moreGamesTex.Count);
+            moreGamesImage[i].texture = moreGamesTex[index];
+            moreGamesTex.RemoveAt(index);
+            linkNo.Add(moreGamesLink[index]);
+            moreGamesLink.RemoveAt(index);
 
         }
 

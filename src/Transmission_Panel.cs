@@ -29,39 +29,39 @@ public class Transmission_Panel : MonoBehaviour {
 		CC_Script = UI_Manager.instance.carCustomizationScript;
 		rcc_Script = UI_Manager.instance.choose_Car_Panel.car[carNo].GetComponent<RCC_CarControllerV3>();
 
-		int p;
+		int tier;
 
-		// Walks owned tiers in order and stops at the first unowned one, so p ends on the next
+		// Walks owned tiers in order and stops at the first unowned one, so tier ends on the next
 		// tier to buy, or on Length when all are owned.
-		for (p = 0; p < lockImage.Length; p++)
+		for (tier = 0; tier < lockImage.Length; tier++)
 		{
-			if (PlayerPrefs.GetInt ("Car_" + carNo + "_Transmission_" + p + "_Locked") == 1)
+			if (PlayerPrefs.GetInt ("Car_" + carNo + "_Transmission_" + tier + "_Locked") == 1)
 			{
-				lockImage[p].SetActive(false);
-				tickImage[p].SetActive(true);
-				costText[p].gameObject.SetActive(true);
-				costText[p].text = "Upgraded";
+				lockImage[tier].SetActive(false);
+				tickImage[tier].SetActive(true);
+				costText[tier].gameObject.SetActive(true);
+				costText[tier].text = "Upgraded";
 			}
 			else
 			{
-				lockImage [p].SetActive (false);
-				tickImage[p].SetActive (false);
-				costText [p].gameObject.SetActive (true);
+				lockImage [tier].SetActive (false);
+				tickImage[tier].SetActive (false);
+				costText [tier].gameObject.SetActive (true);
 				break;
 			}
 		}
 
 		// Tiers past the next one to buy are locked again, since the panel may last have shown a
 		// car owning more.
-		for (int q = p + 1; q < lockImage.Length; q++)
+		for (int q = tier + 1; q < lockImage.Length; q++)
 		{
 			lockImage[q].SetActive(true);
 			costText[q].gameObject.SetActive(false);
 		}
 
 		// The cost label is shown only when some tier is still unowned.
-		if (p < lockImage.Length)
-			costText [p ].text = "Upgrade " + CC_Script.transmissionCost[p].ToString () ;
+		if (tier < lockImage.Length)
+			costText [tier].text = "Upgrade " + CC_Script.transmissionCost[tier].ToString () ;
 
 		for(int j = 0;j < tickImage.Length;j++)
 		{
