@@ -55,7 +55,7 @@ public class Brake_Panel : MonoBehaviour
         rearHandBrake_Slider.value = PlayerPrefs.GetFloat("Car_" + carNo + "_RearHandBrake_Slider");
 
         // Until the part is bought its sliders are disabled so the player cannot tune it; the
-        // purchase in Code turns them back on.
+        // purchase in Buy turns them back on.
         if (PlayerPrefs.GetInt("Car_" + carNo + "_Normal_Brakes_Owned").Equals(0))
         {
             normalFrontBrake_Slider.enabled = false;
@@ -241,14 +241,14 @@ public class Brake_Panel : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("Car_" + carNo + "_Normal_Brakes_Owned").Equals(0))
             {
-                Code(n);
+                Buy(n);
             }
         }
         else
         {
             if (PlayerPrefs.GetInt("Car_" + carNo + "_HandBrake_Owned").Equals(0))
             {
-                Code(n);
+                Buy(n);
             }
         }
     }
@@ -256,7 +256,7 @@ public class Brake_Panel : MonoBehaviour
     /// <summary>
     /// Buys brake part n (0 normal, 1 hand) when cash allows, otherwise opens the shortfall notice.
     /// </summary>
-    void Code(int n)
+    void Buy(int n)
     {
         ClickSound();
         if (CC_Script.brakeCost[n] <= PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash"))

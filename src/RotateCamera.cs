@@ -25,10 +25,10 @@ public class RotateCamera : MonoBehaviour
 
     void Update()
     {
-        FPS_1();
+        Orbit();
     }
 
-    private void FPS_1()
+    private void Orbit()
     {
         if ((Input.touchCount > 0) && (Input.touchCount < 2) && (Input.GetTouch(0).phase == TouchPhase.Moved) && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
         {

@@ -236,16 +236,16 @@ public class Suspension_Panel : MonoBehaviour
         if (n == 0)
         {
             if (PlayerPrefs.GetInt("Car_" + carNo + "_Suspension_Owned") == 0)
-                Code(n);
+                Buy(n);
         }
         else
         {
             if (PlayerPrefs.GetInt("Car_" + carNo + "_Camber_Owned") == 0)
-                Code(n);
+                Buy(n);
         }
     }
 
-    void Code(int n)
+    void Buy(int n)
     {
         ClickSound();
 
