@@ -91,11 +91,11 @@ public class Color_Panel : MonoBehaviour
                 // For example, 1234 shows as "1,234" with the culture's group separator.
                 if (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash") == 0)
                 {
-                    UI_Manager.instance.header.totalMoney.text = (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash")).ToString();
+                    UI_Manager.instance.header.totalMoney.text = PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash").ToString();
                 }
                 else
                 {
-                    UI_Manager.instance.header.totalMoney.text = (PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash")).ToString("#,#");
+                    UI_Manager.instance.header.totalMoney.text = PlayerPrefs.GetInt("Taxi_Simulator_Total_Cash").ToString("#,#");
                 }
             }
             else

@@ -42,10 +42,10 @@ public class Engine_Panel : MonoBehaviour
         {
             EngineSpeed[i].text = "Speed/" + CC_Script.engineSpeed[i].ToString() + " KMH";
             EnginePower[i].text = "Power/" + CC_Script.enginePower[i].ToString() + " T";
-            // The float casts avoid integer division. For example, a speed of 180 against a max of
+            // The float cast avoids integer division. For example, a speed of 180 against a max of
             // 240 fills 0.75.
-            EngineSpeedSlider[i].fillAmount = (float)CC_Script.engineSpeed[i] / (float)CC_Script.engineMaxSpeed;
-            EnginePowerSlider[i].fillAmount = (float)CC_Script.enginePower[i] / (float)CC_Script.engineMaxPower;
+            EngineSpeedSlider[i].fillAmount = (float)CC_Script.engineSpeed[i] / CC_Script.engineMaxSpeed;
+            EnginePowerSlider[i].fillAmount = (float)CC_Script.enginePower[i] / CC_Script.engineMaxPower;
             EngineCost[i].text = "Upgrade " + CC_Script.engineCost[i].ToString();
         }
         int owned;

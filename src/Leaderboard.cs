@@ -108,7 +108,7 @@ public class Leaderboard : MonoBehaviour
     public void SubmitScore()
     {
         Social.ReportScore((long)PlayerPrefs.GetFloat("Taxi_Total_Distance"), LeaderboardDistance, (success) => { });
-        Social.ReportScore((long)PlayerPrefs.GetInt("Total_XP"), LeaderboardXP, (success) => { });
+        Social.ReportScore(PlayerPrefs.GetInt("Total_XP"), LeaderboardXP, (success) => { });
         Social.ReportScore((long)TimeSpan.FromSeconds(PlayerPrefs.GetFloat("Total_Play_Time")).TotalHours, LeaderboardPlayTime, (success) => { });
     }
 

@@ -81,13 +81,13 @@ public class PlayerCarComponents : MonoBehaviour {
         // and its colliders stay on.
         foreach (Rigidbody r in driver.GetComponentsInChildren(typeof(Rigidbody))) {
 
-            (r as Rigidbody).isKinematic = false;
+            r.isKinematic = false;
 
         }
 
         foreach (Collider co in driver.GetComponentsInChildren(typeof(Collider))) {
 
-            (co as Collider).enabled = true;
+            co.enabled = true;
 
         }
 
