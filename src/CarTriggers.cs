@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Triggers of different colliders onthe player car
+/// Triggers of different colliders on the player car
 /// </summary>
 public class CarTriggers : MonoBehaviour
 {

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class Engine_Panel : MonoBehaviour
 {
-    [UnityEngine.Header("RawIamges")]
+    [UnityEngine.Header("RawImages")]
     public RawImage[] lockImage;
     public Text[] buttonText;
 

@@ -111,7 +111,6 @@ public class PassengerHandler : MonoBehaviour {
 			newPickUpLocations.AddRange (Game_Manager.instance.pickUpLocations); // add all pick up locations
 		}
 
-		#region New Code
 		int random = 0;
 		if (PlayerPrefs.GetInt ("Mode") == 0) // if the mode is career mode
 		{
@@ -147,7 +146,6 @@ public class PassengerHandler : MonoBehaviour {
 		PlayerCarComponents.instance.passenger = passenger.transform;
 
 		pickUpZone = Instantiate (Game_Manager.instance.pickUpZone, newPickUpLocations[random].transform.position, Quaternion.identity); // spawn the pick up zone at the chosen location
-		#endregion
 
 		LocationFinder.instance.sphereCol.enabled = false;
 	}

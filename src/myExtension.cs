@@ -8,7 +8,7 @@ using UnityEngine;
 public static class MyExtension
 {
     /// <summary>
-    /// Converts a string to pascel case
+    /// Converts a string to Pascal case
     /// </summary>
     /// <returns></returns>
     public static string ToPascalCase(this string str)
